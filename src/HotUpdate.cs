@@ -34,7 +34,7 @@ public class HotUpdate : MonoSingleton<HotUpdate>
 
     
 
-    private string updateUrl = "https://updates.example/android";
+    public string updateUrl = "https://updates.example/android";
 
     private Dictionary<string, string> webFiles = new Dictionary<string, string>();
     private Dictionary<string, string> localFiles = new Dictionary<string, string>();

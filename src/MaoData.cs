@@ -74,7 +74,7 @@ public class MaoData
     public void SetWidget(UIWidget widget, int width, int height, int diffX, int diffY)
     {
         // Stretches across all four edges, each one pushed out by its own margin.
-        if (maotype == MaoType.ALL)
+        if (maotype == MaoType.FULL_SCREEN)
         {
             widget.topAnchor.absolute = ScreenData.Instance().DIFF_TOP;
             widget.topAnchor.relative = 1;
@@ -214,19 +214,4 @@ public class MaoData
 
 
 
-}
-//UI置顶 还是置底 ，还是全屏 ，还是左 还是右
-public enum MaoType
-{
-    ALL,
-    TOP_LEFT,
-    TOP_RIGHT,
-    BOTTOM_LEFT,
-    BOTTOM_RIGHT,
-    TOP_FULL,
-    BOTTOM_FULL,
-    LEFT_FULL,
-    RIGHT_FULL,
-    LEFT,
-    RIGHT
 }

@@ -14,7 +14,7 @@ using UnityEngine.Networking;
 public class NetMng
 {
     private static NetMng _instance = null;
-    const string netGateUrl = "http://203.0.113.10:3000";
+    public static string netGateUrl = "http://203.0.113.10:3000";
     public static NetMng instance
     {
         get

@@ -215,7 +215,7 @@ public class UseMao : MonoBehaviour
     {
         switch (mvValue)
         {
-            case MaoType.TOP_DEFAULT:
+            case MaoType.FULL_SCREEN:
             {
                 // The DIFF margins are added on both sides, so the widget covers the screen plus
                 // twice each margin.

@@ -212,7 +212,7 @@ public class ViewEvidencePanel : UIItem {
 	}
 	public override void ShowSubLogic ()
 	{
-		if (showPanelType == ShowEvidencePanelType.MainShow) {
+		if (showPanelType == ShowEvidencePanelType.Normal) {
 			btnTagRole.GetComponent<BoxCollider> ().enabled = true;
 			btnTagScene.GetComponent<BoxCollider> ().enabled = true;
 			btnTagEvidence.GetComponent<BoxCollider> ().enabled = true;

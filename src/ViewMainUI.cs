@@ -261,7 +261,7 @@ public class ViewMainUI : MonoBehaviour
         Singleton<ToolsManager>.Instance.SetButton(backDiscoveryBtn, () =>
         {
             // Returns to the Begin state of the current scene.
-            Singleton<GameLogic>.Instance.curGameDataItem.discoveryType = (int)DiscoveryType.Begin;
+            Singleton<GameLogic>.Instance.curGameDataItem.discoveryType = (int)DiscoveryType.None;
             ReadTalkData();
         });
 
@@ -306,7 +306,7 @@ public class ViewMainUI : MonoBehaviour
 
         Singleton<ToolsManager>.Instance.SetButton(discoveryBtn, () =>
         {
-            Singleton<GameLogic>.Instance.curGameDataItem.discoveryType = (int)DiscoveryType.Evidence;
+            Singleton<GameLogic>.Instance.curGameDataItem.discoveryType = (int)DiscoveryType.FindEvidence;
             ReadTalkData();
         });
 
@@ -671,7 +671,7 @@ public class ViewMainUI : MonoBehaviour
         // Play shows the line's own scene. Freedom uses the discovery scene and branches on
         // discoveryType. Any other stage is treated as interrogation, where auto, fast and review
         // are turned off.
-        if (Singleton<GameLogic>.Instance.curGameDataItem.GetStageType() == StageType.Play)
+        if (Singleton<GameLogic>.Instance.curGameDataItem.GetStageType() == StageType.Normal)
         {
             notChoose.SetActive(true);
             string sceneTexture = Singleton<SceneDataSystem>.Instance.GetDataById(curTalkItem.sceneId).sceneTexture;
@@ -685,7 +685,7 @@ public class ViewMainUI : MonoBehaviour
             string sceneTexture = Singleton<SceneDataSystem>.Instance.GetDataById(Singleton<GameLogic>.Instance.curGameDataItem.curDiscoverySceneId).sceneTexture;
             mainBg.mainTexture = LoadResources.Load<Texture>("Texture/scene/" + sceneTexture);
 
-            if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.Begin)
+            if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.None)
             {
                 ShowBeginDiscovery();
 
@@ -696,7 +696,7 @@ public class ViewMainUI : MonoBehaviour
 
                 StopAuto();
             }
-            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.Talk)
+            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.SceneRoleTalk)
             {
                 notChoose.SetActive(true);
                 if (Singleton<GameLogic>.Instance.IsChoose())
@@ -707,19 +707,19 @@ public class ViewMainUI : MonoBehaviour
 
                 MultiplexFunction();
             }
-            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.Scene)
+            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.SceneTalk)
             {
                 notChoose.SetActive(true);
 
                 MultiplexFunction();
             }
-            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.ShowEvidence)
+            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.EvidenceTalk)
             {
                 notChoose.SetActive(true);
 
                 MultiplexFunction();
             }
-            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.Evidence)
+            else if (Singleton<GameLogic>.Instance.curGameDataItem.discoveryType == (int)DiscoveryType.FindEvidence)
             {
                 StopAuto();
                 discoveryPanel.SetActive(true);

@@ -22,11 +22,11 @@ public class ViewReviewItem : MonoBehaviour
     public void SetData(int id)
     {
         TalkItem talkItem = Singleton<TalkSystem>.Instance.GetDataById(id);
-        if (talkItem.type == (int)TalkType.Publicity)//旁白
+        if (talkItem.type == (int)TalkType.Aside)//旁白
         {
             roleName.text = "旁白";
         }
-        else if (talkItem.type == (int)TalkType.UnKnow)//？？？
+        else if (talkItem.type == (int)TalkType.Unknow)//？？？
         {
             roleName.text = "？？？";
         }
