@@ -85,6 +85,9 @@ public class ViewMainPanel : MonoBehaviour
         contactus = transform.Find("Bg/rightPanel/contactus").gameObject;
         // Contact-us is shown on every channel except Mi.
         contactus.SetActive(!(AdManager.Get().CurrentChannel == ChannelType.ChannelType_Mi));
+
+        // 开始背景循环动画
+        PlayAnimation(0);
     }
 
     /// <summary>
