@@ -10,6 +10,17 @@ public static class Program
 {
     public static void Main(string[] args)
     {
+        if (Boot(args))
+        {
+            Terminal.Run(Console.In, Console.Out);
+        }
+    }
+
+    /// <summary>
+    /// 读取参数，注册场景并加载第一个场景；参数有误时返回false
+    /// </summary>
+    public static bool Boot(string[] args)
+    {
         string dataPath = "./savedata";
         string updateUrl = null;
         string serverUrl = null;
@@ -21,7 +32,7 @@ public static class Program
                 case "--update": updateUrl = args[++i]; break;
                 case "--server": serverUrl = args[++i]; break;
                 case "--offline": Application.internetReachability = NetworkReachability.NotReachable; break;
-                default: Console.Error.WriteLine("unknown option " + args[i]); return;
+                default: Console.Error.WriteLine("unknown option " + args[i]); return false;
             }
         }
         Application.persistentDataPath = Path.GetFullPath(dataPath);
@@ -56,6 +67,6 @@ public static class Program
         Engine.RegisterScene("Main", () => { });
 
         Engine.LoadSceneNow(updateUrl != null ? "Update" : "Load");
-        Terminal.Run(Console.In, Console.Out);
+        return true;
     }
 }

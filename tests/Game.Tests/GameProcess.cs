@@ -1,0 +1,31 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+/// <summary>Runs the built game the way a person does: a fresh --data folder, terminal commands on its input.</summary>
+public static class GameProcess
+{
+    public static (string output, string errors) Play(string commands, params string[] options)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        ProcessStartInfo start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Game.dll"));
+        start.ArgumentList.Add("--data");
+        start.ArgumentList.Add(data);
+        foreach (string option in options) start.ArgumentList.Add(option);
+        using (Process process = Process.Start(start))
+        {
+            var errors = process.StandardError.ReadToEndAsync();
+            process.StandardInput.Write(commands);
+            process.StandardInput.Close();
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return (output, errors.Result);
+        }
+    }
+}
