@@ -176,8 +176,13 @@ namespace UnityEngine
         {
             if (types.TryGetValue(typeName, out Type found)) return found;
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (Type t in assembly.GetTypes())
+            {
+                Type[] all;
+                try { all = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException) { continue; }
+                foreach (Type t in all)
                     if (t.Name == typeName && typeof(Component).IsAssignableFrom(t)) found = t;
+            }
             types[typeName] = found ?? throw new InvalidDataException("no component type " + typeName);
             return found;
         }

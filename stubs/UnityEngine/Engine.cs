@@ -89,7 +89,7 @@ namespace UnityEngine
             for (int i = 0; i < frames && !quitRequested; i++) Frame();
         }
 
-        /// <summary>Ends the game: every object gets OnApplicationPause(true) and OnApplicationQuit.</summary>
+        /// <summary>Ends the game: every object gets OnApplicationPause(true) and OnApplicationQuit, then the scene is destroyed.</summary>
         public static void Quit()
         {
             if (quitRequested) return;
@@ -100,6 +100,7 @@ namespace UnityEngine
                     CallMessage(c, "OnApplicationPause", true);
                     CallMessage(c, "OnApplicationQuit", null);
                 }
+            foreach (GameObject go in roots.ToArray()) DestroyNow(go);
         }
 
         internal static void AddRoot(GameObject go)
