@@ -127,12 +127,12 @@ namespace UnityEngine
         public static List<string> Look()
         {
             List<(int depth, string text)> lines = new List<(int, string)>();
-            foreach (GameObject root in Engine.roots.ToArray())
-                Visit(root.transform, root.name, Engine.roots.Select(g => g.transform).ToList(), lines);
+            List<Transform> roots = Engine.roots.Select(g => g.transform).ToList();
+            foreach (Transform root in roots) Visit(root, Label(root, roots), lines);
             return lines.Select((l, i) => (l, i)).OrderBy(x => x.l.depth).ThenBy(x => x.i).Select(x => x.l.text).ToList();
         }
 
-        private static void Visit(Transform t, string path, List<Transform> siblings, List<(int, string)> lines)
+        private static void Visit(Transform t, string path, List<(int, string)> lines)
         {
             GameObject go = t.gameObject;
             if (!go.activeInHierarchy) return;
@@ -140,7 +140,7 @@ namespace UnityEngine
             if (shown != null && OnScreen(t) && Alpha(t) > 0.001f) lines.Add((PanelDepth(t), path + shown));
             List<Transform> children = t.children.ToList();
             foreach (Transform child in children)
-                Visit(child, path + "/" + Label(child, children), children, lines);
+                Visit(child, path + "/" + Label(child, children), lines);
         }
 
         private static string Shows(GameObject go)
