@@ -360,7 +360,6 @@ namespace UnityEngine
 
         private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            bool engineType = from.GetType().Assembly == typeof(Engine).Assembly;
             for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
             {
                 bool engineLevel = t.Assembly == typeof(Engine).Assembly;
@@ -373,7 +372,6 @@ namespace UnityEngine
                     if (TryCopyValue(value, map, out object copied)) f.SetValue(to, copied);
                 }
             }
-            if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
         }
 
         private static bool TryCopyValue(object value, Dictionary<Object, Object> map, out object copied)
