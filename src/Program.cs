@@ -36,6 +36,7 @@ public static class Program
             }
         }
         Application.persistentDataPath = Path.GetFullPath(dataPath);
+        Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         Directory.CreateDirectory(Application.persistentDataPath);
         if (serverUrl != null)
         {

@@ -246,7 +246,9 @@ namespace UnityEngine
             bool present = false;
             foreach (string key in entries.Keys)
                 if (Path.GetFileNameWithoutExtension(key) == name) present = true;
-            return present ? Resources.Find(typeof(T), name, Read) as T : null;
+            // The art is missing from the bundles as from Resources: any texture, sound or atlas is a placeholder.
+            bool art = typeof(T) == typeof(Texture) || typeof(T) == typeof(AudioClip) || typeof(T) == typeof(UIAtlas);
+            return present || art ? Resources.Find(typeof(T), name, Read) as T : null;
         }
     }
 

@@ -144,7 +144,7 @@ namespace UnityEngine
     {
         private static JsonData data;
 
-        private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
+        private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.dat"); } }
 
         private static JsonData Data
         {

@@ -7,7 +7,17 @@ public static class GameProcess
 {
     public static (string output, string errors) Play(string commands, params string[] options)
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        return PlayIn(NewFolder(), commands, options);
+    }
+
+    public static string NewFolder()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>Plays with the given --data folder, so that a second run finds what the first one kept.</summary>
+    public static (string output, string errors) PlayIn(string data, string commands, params string[] options)
+    {
         ProcessStartInfo start = new ProcessStartInfo("dotnet")
         {
             RedirectStandardInput = true,
