@@ -84,6 +84,7 @@ public class PowerSystem : Singleton<PowerSystem>
     {
         changeLabel.text = curPower.ToString()+"/"+totalPower;
         changeSlider.fillAmount = GetRate();
+        Singleton<SaveGameTools>.Instance.SetPlayerData(SaveConstant.POWERVALUE, curPower);
     }
 
     /// <summary>

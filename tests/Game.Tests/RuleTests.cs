@@ -256,3 +256,24 @@ public class RollLabelTests
         Object.Destroy(label.gameObject);
     }
 }
+
+[Collection("game")]
+public class SettingTests
+{
+    [Fact]
+    public void SlidersSetThePlayingSourcesAndTheDialogueBox()
+    {
+        MonoSingleton<UIManage>.Instance.CreatePrefab("ViewSettingPanel");
+        ViewSettingPanel panel = ViewSettingPanel.instance;
+        MonoSingleton<AudioManager>.Instance.PlayEffectAudio("door", false);
+        panel.mainAudioSlider.value = 0.25f;
+        panel.effectAudioSlider.value = 0.75f;
+        panel.talkBgAlphaSlider.value = 0.5f;
+        Assert.Equal(0.25f, MonoSingleton<AudioManager>.Instance.mainSource.volume);
+        Assert.Equal(0.75f, MonoSingleton<AudioManager>.Instance.effectAudioSources[0].volume);
+        Assert.Equal(0.85f, ViewMainUI.instance.talkBg.alpha, 3);
+        panel.talkBgAlphaSlider.value = 0f;
+        Assert.Equal(0.7f, ViewMainUI.instance.talkBg.alpha, 3);
+        panel.CloseThis();
+    }
+}
