@@ -331,6 +331,7 @@ public class ViewMainUI : MonoBehaviour
             SetScenePresentActive(false, () =>
             {
                 notChoose.SetActive(true);
+                scenePresentClosed = true;
                 MultiplexFunction();//抽出调查阶段的复用功能
             });
         });
@@ -852,6 +853,8 @@ public class ViewMainUI : MonoBehaviour
         evidenceParent.transform.localScale = new Vector3(xScale, yScale , 1);
     }
 
+    private bool scenePresentClosed = false;
+
     public void MultiplexFunction()//调查阶段和对话阶段的复用功能
     {
         beginDiscovery.SetActive(false);
@@ -860,7 +863,8 @@ public class ViewMainUI : MonoBehaviour
 
         Singleton<GameLogic>.Instance.PutOpenScene(curTalkItem.sceneId);//将场景设为已开启场景
 
-        if (curTalkItem.showScenePresent == 1)
+        // Once the player closes the scene card, the line itself plays instead of the card.
+        if (curTalkItem.showScenePresent == 1 && !scenePresentClosed)
         {
             StopAuto();
             print("显示场景" + curTalkItem.sceneId + "介绍");
@@ -871,6 +875,7 @@ public class ViewMainUI : MonoBehaviour
         }
         else
         {
+            scenePresentClosed = false;
             ReadyShowLogic();
             // showItem has the form "evidenceId:x,y".
             if (curTalkItem.showItem != "-1")
@@ -1326,10 +1331,6 @@ public class ViewMainUI : MonoBehaviour
         if (curTalkItem.music != lastTalkItem.music)
         {
             Singleton<ToolsManager>.Instance.PlayMainAudio(curTalkItem.music);
-
-            // This writes the new track name into lastTalkItem. That object is the same one that
-            // was curTalkItem before ReadData moved it.
-            lastTalkItem.music = curTalkItem.music;
         }
         // Sound effects have no such comparison. Any value other than "-1" plays on every line
         // that carries it.

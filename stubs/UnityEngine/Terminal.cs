@@ -137,7 +137,7 @@ namespace UnityEngine
             GameObject go = t.gameObject;
             if (!go.activeInHierarchy) return;
             string shown = Shows(go);
-            if (shown != null && OnScreen(t) && Alpha(t) > 0.001f) lines.Add((PanelDepth(t), path + shown));
+            if (shown != null && OnScreen(t) && Alpha(t) > 0.001f && Size(t) > 0.0001f) lines.Add((PanelDepth(t), path + shown));
             List<Transform> children = t.children.ToList();
             foreach (Transform child in children)
                 Visit(child, path + "/" + Label(child, children), lines);
@@ -166,6 +166,14 @@ namespace UnityEngine
                 p = a.localPosition + new Vector3(a.localScale.x * p.x, a.localScale.y * p.y, a.localScale.z * p.z);
             if (t.parent == null) p = Vector3.zero;
             return p.x >= Left && p.x <= Right && p.y >= Bottom && p.y <= Top;
+        }
+
+        /// <summary>How much the scales down to the root shrink an object: 0 when one of them is zero.</summary>
+        private static float Size(Transform t)
+        {
+            float size = 1f;
+            for (Transform a = t; a != null; a = a.parent) size *= Math.Abs(a.localScale.x * a.localScale.y);
+            return size;
         }
 
         private static float Alpha(Transform t)

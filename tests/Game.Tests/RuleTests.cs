@@ -10,7 +10,7 @@ public class TableTests
     {
         GameFixture.Fresh(1001);
         TalkItem talk = Singleton<TalkSystem>.Instance.GetDataById(1002);
-        Assert.Equal(29, Singleton<TalkSystem>.Instance.allDatas.Count);
+        Assert.Equal(32, Singleton<TalkSystem>.Instance.allDatas.Count);
         Assert.Equal((1, 11, -1, 1, "door", "1003"), (talk.roleId, talk.role_1_TextureId, talk.role_2_TextureId, talk.haveTextAudio, talk.effectMusic, talk.nextTalkId));
         Assert.Equal("1,1251|0,1261", Singleton<TalkSystem>.Instance.GetDataById(1231).produceTargetData);
         ChapterItem second = Singleton<ChapterSystem>.Instance.GetChapterDataById(2);
