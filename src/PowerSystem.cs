@@ -84,7 +84,10 @@ public class PowerSystem : Singleton<PowerSystem>
     {
         changeLabel.text = curPower.ToString()+"/"+totalPower;
         changeSlider.fillAmount = GetRate();
+        // The kept value comes with the time it was kept, from which the next visit counts the
+        // energy that came back.
         Singleton<SaveGameTools>.Instance.SetPlayerData(SaveConstant.POWERVALUE, curPower);
+        TimeTools.SaveCurServerTime();
     }
 
     /// <summary>

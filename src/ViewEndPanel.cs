@@ -199,6 +199,7 @@ public class ViewEndPanel : UIItem
         ShowToNextBtn(endItem.IsCanToNext());
         CalculateScore();
         CalculateProcess();
+        CalculateAccuracy();
     }
 
     //显示下一步按钮

@@ -119,6 +119,9 @@ public class ViewEvidencePanel : UIItem {
 		ToolsManager.Instance.SetClick(btnTagEvidence.gameObject, delegate {
 			SelectTagPanel(ItemTagType.Evidence);
 		});
+		ToolsManager.Instance.SetClick(btnTagScene.gameObject, delegate {
+			SelectTagPanel(ItemTagType.Scene);
+		});
 	}
 	public void SetTitle(string title) {
 		titleText = title;

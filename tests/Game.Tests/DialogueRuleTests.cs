@@ -111,10 +111,13 @@ public class DialogueRuleTests
     {
         GameItemData data = GameFixture.Fresh(1001);
         Main.ReadData();
-        Show(1201);
-        Assert.Contains(1, data.haveEvidence);
-        Assert.True(ViewGetEvidencePanel.instance == null || ViewGetEvidencePanel.instance.transform.localPosition.x > 5000);
-        data.haveEvidence.Add(4);
+        Show(1004);
+        Assert.True(ViewGetEvidencePanel.instance.IsOpen());
+        ViewGetEvidencePanel.instance.CloseThis();
+        Show(1122);
+        Assert.Contains(3, data.haveEvidence);
+        Assert.False(ViewGetEvidencePanel.instance.IsOpen());
+        data.haveEvidence.Add(1);
         Show(1220);
         Assert.DoesNotContain(4, data.haveEvidence);
         Assert.Contains(1, data.haveEvidence);

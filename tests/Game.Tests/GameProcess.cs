@@ -15,7 +15,7 @@ public static class GameProcess
     /// <summary>From the start through the first lines, the clue, the role card and the choices, to the search of the study.</summary>
     public const string ToExploration = StartChapter1 + Next + Next + Next + "click UI Root/MainUI/rolePresentMask\nwait 1\n" + Next +
         "click UI Root/ViewGetEvidencePanel/Bg/btnSure\nwait 1\n" + Next + Next + "click UI Root/MainUI/btnChoose/moveParent/chooseBtn1\nwait 1\n" +
-        Next + Next + "click UI Root/MainUI/btnChoose/moveParent/chooseBtn3\nwait 1\n" + Next + Next + "wait 3\n";
+        Next + "click UI Root/MainUI/btnChoose/moveParent/chooseBtn3\nwait 1\n" + Next + Next + "wait 3\n";
 
     public static (string output, string errors) Play(string commands, params string[] options)
     {

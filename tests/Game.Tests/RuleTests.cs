@@ -10,7 +10,7 @@ public class TableTests
     {
         GameFixture.Fresh(1001);
         TalkItem talk = Singleton<TalkSystem>.Instance.GetDataById(1002);
-        Assert.Equal(32, Singleton<TalkSystem>.Instance.allDatas.Count);
+        Assert.Equal(33, Singleton<TalkSystem>.Instance.allDatas.Count);
         Assert.Equal((1, 11, -1, 1, "door", "1003"), (talk.roleId, talk.role_1_TextureId, talk.role_2_TextureId, talk.haveTextAudio, talk.effectMusic, talk.nextTalkId));
         Assert.Equal("1,1251|0,1261", Singleton<TalkSystem>.Instance.GetDataById(1231).produceTargetData);
         ChapterItem second = Singleton<ChapterSystem>.Instance.GetChapterDataById(2);
@@ -115,23 +115,16 @@ public class GameLogicTests
         GameItemData data = GameFixture.Fresh(1008, 1);
         Logic.MoveToScene(3);
         Assert.Equal((1401, 3, 3), (data.talkId, data.discoveryType, data.curDiscoverySceneId));
-        Logic.MoveToScene(2);
-        Assert.Equal((0, 2), (data.discoveryType, data.curDiscoverySceneId));
         data.talkId = 1008;
         Logic.MoveToScene(3);
         Assert.Equal((1008, 0), (data.talkId, data.discoveryType));
-
-        SceneItem hall = Singleton<SceneDataSystem>.Instance.GetDataById(3);
-        hall.sceneTalkId = "1401,1";
-        try
-        {
-            Logic.MoveToScene(3);
-            Assert.Equal((1401, 3), (data.talkId, data.discoveryType));
-        }
-        finally
-        {
-            hall.sceneTalkId = "1401,0";
-        }
+        // The study's talk plays every time.
+        Logic.MoveToScene(2);
+        Assert.Equal((1402, 3, 2), (data.talkId, data.discoveryType, data.curDiscoverySceneId));
+        data.talkId = 1008;
+        Logic.MoveToScene(3);
+        Logic.MoveToScene(2);
+        Assert.Equal((1402, 3), (data.talkId, data.discoveryType));
     }
 
     [Fact]
