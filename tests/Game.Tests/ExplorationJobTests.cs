@@ -149,10 +149,14 @@ public class ExplorationJobTests
     [Fact]
     public void TheCluePanelListsCluesRolesAndScenesAndShowsDetails()
     {
-        var (output, _) = GameProcess.Play("wait 3\nclick UI Root/ViewMainPanel/Bg/rightPanel/saveBtn\nclick UI Root/ViewChapterPanel/Bg/rightRoot/chapterItem(Clone)[1]\n" +
+        // Chapter 2 starts with no clue, role or scene to show.
+        string data = GameProcess.NewFolder();
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "playerprefs.dat"), "{\"ALREADYDEBLOCKINGCHAPTER\":\"12\"}");
+        var (output, _) = GameProcess.PlayIn(data, "wait 3\nclick UI Root/ViewMainPanel/Bg/rightPanel/saveBtn\nclick UI Root/ViewChapterPanel/Bg/rightRoot/chapterItem(Clone)[2]\nclick UI Root/ViewChapterPanel/Bg/rightRoot/chapterItem(Clone)[2]\n" +
             "click UI Root/ViewBeSurePanel/Bg/sureBtn\nwait 4\nclick UI Root/MainUI/normalBtn/evidenceBtn\nlook\n");
-        Assert.Contains(Clues + "tag/tagRole sprite:roleTag_1", output);
-        Assert.Contains(Clues + "leftPanel/roleData/roleName \"侦探\"", output);
+        Assert.Contains("UI Root/ViewBeSurePanel/Bg/content \"没有任何线索\"", output);
+        Assert.DoesNotContain("ViewEvidencePanel", output);
 
         (output, _) = GameProcess.Play(GameProcess.ToExploration + FindKnife + "click UI Root/MainUI/normalBtn/evidenceBtn\nlook\nkey RightArrow\nlook\n" +
             "click " + Clues + "leftPanel/itemSprite/detailBtn\nlook\nclick UI Root/ViewDetailPanel/CloseMask\nclick " + Clues + "tag/tagScene\nlook\n" +
