@@ -54,6 +54,7 @@ namespace UnityEngine
                     {
                         GameObject go = Target(rest, output);
                         UIEventListener listener = go != null ? go.GetComponent<UIEventListener>() : null;
+                        if (go != null) Input.PressMouse();
                         if (listener != null && listener.onClick != null) listener.onClick(go);
                         break;
                     }

@@ -97,13 +97,17 @@ namespace UnityEngine
     {
         private static readonly List<KeyCode> pressed = new List<KeyCode>();
         private static readonly List<KeyCode> thisFrame = new List<KeyCode>();
+        private static readonly List<KeyCode> released = new List<KeyCode>();
         private static bool mousePressed, mouseThisFrame;
 
         public static void Press(KeyCode key) { pressed.Add(key); }
         public static void PressMouse() { mousePressed = true; }
 
+        /// <summary>A press holds its key down for one frame; the key comes up on the frame after.</summary>
         internal static void BeginFrame()
         {
+            released.Clear();
+            released.AddRange(thisFrame);
             thisFrame.Clear();
             thisFrame.AddRange(pressed);
             pressed.Clear();
@@ -113,7 +117,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return thisFrame.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return thisFrame.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return thisFrame.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseThisFrame; }
     }
 

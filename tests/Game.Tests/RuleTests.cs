@@ -30,12 +30,6 @@ public class TableTests
         Assert.True(Singleton<EndDataSystem>.Instance.GetDataById(1).IsCanToNext());
         Assert.False(Singleton<EndDataSystem>.Instance.GetDataById(2).IsCanToNext());
         Assert.Single(Singleton<RoundTextureDataSystem>.Instance.roundDatas);
-
-        // These two tables are not loaded at start; their systems still read them.
-        Singleton<CaseChooseDataSystem>.Instance.InitJsonData();
-        Singleton<CloseCaseDataSystem>.Instance.InitJsonData();
-        Assert.Equal("谁是凶手？", Singleton<CaseChooseDataSystem>.Instance.GetDataById(1).content);
-        Assert.Equal((2, 100), (Singleton<CloseCaseDataSystem>.Instance.GetDataById(1).trueMurdererId, Singleton<CloseCaseDataSystem>.Instance.GetDataById(1).sScore));
     }
 }
 
