@@ -114,9 +114,9 @@ public class PowerSystem : Singleton<PowerSystem>
                 changeLabel.text = v + "/"+ totalPower;
                 changeSlider.fillAmount = v / float.Parse(totalPower.ToString());
             }, changedPower, 1.5f).OnComplete(() => {
-                // An AddPower made during the tween is overwritten here, because changedPower was
-                // computed before the tween started.
-                curPower = changedPower;
+                // The cost is taken from the value at the end, so an AddPower made during the
+                // tween is kept.
+                curPower -= value;
                 RefreshSlider();
                 isDynamic = false;
 

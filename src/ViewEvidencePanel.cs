@@ -479,17 +479,17 @@ public class ViewEvidencePanel : UIItem {
 		}
 	}
 	/// <summary>
-	/// Clamps the index into the current cell range, so arrow keys stop at the ends instead of
-	/// wrapping. With no cells the index still ends at 0.
+	/// Clamps the index into the filled cells, so arrow keys stop at the first and the last clue
+	/// instead of wrapping or landing on a blank cell. With no cells the index still ends at 0.
 	/// </summary>
 	public void ClickEvidenceItemLogic(int index) {
+		if (index >= GameLogic.Instance.curGameDataItem.GetAllShowEvidence ().Count)
+			index = GameLogic.Instance.curGameDataItem.GetAllShowEvidence ().Count - 1;
 		if (index >= bagItemObjectBuffer.curItemList.Count)
 			index = bagItemObjectBuffer.curItemList.Count - 1;
 		if (index < 0)
 			index = 0;
 		curSelectIndex = index;
-		// Cells past the real data carry whatever itemId the bag item holds after RemoveData, and
-		// that id is looked up as is.
 		ViewBagItem viewBag = bagItemObjectBuffer.curItemList [index].GetComponent<ViewBagItem> ();
 		curSelectId = viewBag.itemId;
 		foreach (GameObject go in bagItemObjectBuffer.curItemList) {
@@ -507,6 +507,8 @@ public class ViewEvidencePanel : UIItem {
 		}
 	}
 	public void ClickRoleItemLogic(int index) {
+		if (index >= GameLogic.Instance.curGameDataItem.GetAllShowRoleId ().Count)
+			index = GameLogic.Instance.curGameDataItem.GetAllShowRoleId ().Count - 1;
 		if (index >= bagItemObjectBuffer.curItemList.Count)
 			index = bagItemObjectBuffer.curItemList.Count - 1;
 		if (index < 0)

@@ -138,6 +138,8 @@ public class ViewMainUI : MonoBehaviour
 
         talkParent = transform.Find("notChoose/talk").gameObject;
         talkBg = transform.Find("notChoose/talk/bg").GetComponent<UITexture>();
+        // The kept box opacity, mapped as the settings panel maps it.
+        talkBg.alpha = 0.7f + Singleton<SaveGameTools>.Instance.GetPlayerFloatData(SaveConstant.TALKBGALPHA, 0.5f) * 0.3f;
 
         Singleton<GameManager>.Instance.curGameType = GameType.Run;
 
@@ -1899,6 +1901,7 @@ public class ViewMainUI : MonoBehaviour
     /// converts the gap to seconds, and adds one point per full secondNeed. The leftover seconds
     /// carry into timeMeter. For example, with secondNeed = 300 and a 1000 s gap, it adds 3 points
     /// and sets timeMeter to 100. It runs only while the energy is still growing.
+    /// Like the regain during play, it stops at totalPower.
     /// </summary>
     public void CalculatePowerValue()
     {
@@ -1911,6 +1914,10 @@ public class ViewMainUI : MonoBehaviour
             //根据时间差计算需要恢复天数得到行动力
             int getPowerValue = (int)(deviceTimeOffset / Singleton<PowerSystem>.Instance.secondNeed);
             int lastSecondTime = (int)(deviceTimeOffset % Singleton<PowerSystem>.Instance.secondNeed);
+            if (getPowerValue > Singleton<PowerSystem>.Instance.totalPower - Singleton<PowerSystem>.Instance.curPower)
+            {
+                getPowerValue = Singleton<PowerSystem>.Instance.totalPower - Singleton<PowerSystem>.Instance.curPower;
+            }
             //赋值行动力给玩家
             Singleton<PowerSystem>.Instance.AddPower(getPowerValue);
             // The remainder is seeded into timeMeter so FixedUpdate finishes the interval that was

@@ -158,9 +158,10 @@ public class ExplorationJobTests
         Assert.Contains("UI Root/ViewBeSurePanel/Bg/content \"没有任何线索\"", output);
         Assert.DoesNotContain("ViewEvidencePanel", output);
 
-        (output, _) = GameProcess.Play(GameProcess.ToExploration + FindKnife + "click UI Root/MainUI/normalBtn/evidenceBtn\nlook\nkey RightArrow\nlook\n" +
+        // The arrow keys stop at the last clue and the last role, not at the blank cells after them.
+        (output, string errors) = GameProcess.Play(GameProcess.ToExploration + FindKnife + "click UI Root/MainUI/normalBtn/evidenceBtn\nlook\nkey RightArrow\nkey DownArrow\nlook\n" +
             "click " + Clues + "leftPanel/itemSprite/detailBtn\nlook\nclick UI Root/ViewDetailPanel/CloseMask\nclick " + Clues + "tag/tagScene\nlook\n" +
-            "click " + Clues + "rightPanel/itemRoot/2\nlook\n");
+            "click " + Clues + "rightPanel/itemRoot/2\nlook\nclick " + Clues + "tag/tagRole\nkey DownArrow\nlook\n");
         string[] looks = output.Split("UI Root/MainUI/Bg ");
         Assert.Contains(Clues + "leftPanel/itemSprite texture:Texture/evidence/photo", looks[1]);
         Assert.Contains(Clues + "leftPanel/itemSprite texture:Texture/evidence/knife", looks[2]);
@@ -170,6 +171,8 @@ public class ExplorationJobTests
         Assert.Contains(Clues + "tag/tagScene sprite:sceneTag_1", looks[4]);
         Assert.Contains(Clues + "leftPanel/sceneTexture texture:Texture/scene/office", looks[4]);
         Assert.Contains(Clues + "leftPanel/desc \"案发的书房。\"", looks[5]);
+        Assert.Contains(Clues + "leftPanel/roleData/roleName \"秘书\"", looks[6]);
+        Assert.DoesNotContain("未找到id为0", errors);
     }
 
     [Fact]

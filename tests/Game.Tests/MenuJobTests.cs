@@ -109,18 +109,25 @@ public class MenuJobTests
     {
         string data = GameProcess.NewFolder();
         var (output, errors) = GameProcess.PlayIn(data, GameProcess.ToExploration + "look\nclick UI Root/MainUI/powerSlider/remindBtn\n" + Sure +
-            "look\nwait 2\nlook\nwait 300\nlook\nclick UI Root/MainUI/addpower\nwait 1\nlook\n");
+            "look\nwait 2\nlook\nwait 300\nlook\nclick UI Root/MainUI/powerSlider/remindBtn\n" + Sure + "click UI Root/MainUI/addpower\nwait 2\nlook\n");
         string[] looks = output.Split(Energy);
         Assert.StartsWith("\"100/100\"", looks[1]);
         Assert.DoesNotMatch("^\"(100|70)/100\"", looks[2]);
         Assert.StartsWith("\"70/100\"", looks[3]);
         Assert.StartsWith("\"71/100\"", looks[4]);
-        Assert.StartsWith("\"101/100\"", looks[5]);
+        // The video watched while the cost is still running down is kept.
+        Assert.StartsWith("\"71/100\"", looks[5]);
         Assert.Contains("android: PlayRewardVideo", errors);
 
         string load = Continue + "click " + Slot + "[1]\n" + Sure + "wait 4\nlook\n";
         (output, _) = GameProcess.PlayIn(data, load);
-        Assert.Contains(Energy + "\"101/100\"", output);
+        Assert.Contains(Energy + "\"71/100\"", output);
+
+        // Ten hours away from 84 regains no more than up to the maximum.
+        SetPrefs(data, "POWERVALUE", "84");
+        SetPrefs(data, "LASTSAVESERVERTIME", "\"" + (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 36000 * 1000L) + "\"");
+        (output, _) = GameProcess.PlayIn(data, load);
+        Assert.Contains(Energy + "\"100/100\"", output);
 
         SetPrefs(data, "POWERVALUE", "10");
         SetPrefs(data, "LASTSAVESERVERTIME", "\"" + (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 1000 * 1000) + "\"");

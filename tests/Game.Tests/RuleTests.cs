@@ -262,5 +262,10 @@ public class SettingTests
         panel.talkBgAlphaSlider.value = 0f;
         Assert.Equal(0.7f, ViewMainUI.instance.talkBg.alpha, 3);
         panel.CloseThis();
+
+        // The kept opacity is applied when the main screen starts, before the panel opens again.
+        Singleton<GameManager>.Instance.StartGameUseChapter(1);
+        Engine.Run(3);
+        Assert.Equal(0.7f, ViewMainUI.instance.talkBg.alpha, 3);
     }
 }
