@@ -50,10 +50,6 @@ public static class Program
                 new GameObject("AdManager").AddComponent<AdManager>();
             }
             new GameObject("InitGame").AddComponent<InitGame>();
-            if (serverUrl != null)
-            {
-                new GameObject("NetTest").AddComponent<NetTest>();
-            }
         });
         Engine.RegisterScene("Update", () =>
         {
@@ -68,6 +64,13 @@ public static class Program
         Engine.RegisterScene("Main", () => { });
 
         Engine.LoadSceneNow(updateUrl != null ? "Update" : "Load");
+        if (serverUrl != null)
+        {
+            // The login can be sent for the whole run, in the first scene and every later one.
+            GameObject netTest = new GameObject("NetTest");
+            netTest.AddComponent<NetTest>();
+            netTest.AddComponent<DonotDestroyObject>();
+        }
         return true;
     }
 }

@@ -116,7 +116,7 @@ public class LoginJobTests
         using (ServerProcess server = new ServerProcess())
         {
             string data = GameProcess.NewFolder();
-            var (_, errors) = GameProcess.PlayIn(data, "send NetTest loginPostTest\n", "--server", server.Url);
+            var (_, errors) = GameProcess.PlayIn(data, "wait 3\nsend NetTest loginPostTest\n", "--server", server.Url);
             Assert.Contains("登录服务器成功", errors);
             Assert.Contains("loginCount=1", errors);
             Assert.Equal(32, StoredUuid(data).Length);
@@ -127,14 +127,17 @@ public class LoginJobTests
     [Fact]
     public void SecondLoginGetsTheStoredUuidBackEvenAfterTheServerRestarts()
     {
+        // The first login is sent on the title after an update, the second during a chapter.
         string users = GameProcess.NewFolder() + ".json";
         string data = GameProcess.NewFolder();
-        using (ServerProcess server = new ServerProcess(users: users))
-            GameProcess.PlayIn(data, "send NetTest loginPostTest\n", "--server", server.Url);
+        string root = GameProcess.NewFolder();
+        ServerProcess.Pack(Path.Combine(AppContext.BaseDirectory, "Resources"), root, "1.0");
+        using (ServerProcess server = new ServerProcess(root, users))
+            GameProcess.PlayIn(data, "wait 3\nsend NetTest loginPostTest\n", "--update", server.Url, "--server", server.Url);
         string uuid = StoredUuid(data);
         using (ServerProcess server = new ServerProcess(users: users))
         {
-            var (_, errors) = GameProcess.PlayIn(data, "send NetTest loginPostTest\n", "--server", server.Url);
+            var (_, errors) = GameProcess.PlayIn(data, GameProcess.StartChapter1 + "send NetTest loginPostTest\n", "--server", server.Url);
             Assert.Contains("loginCount=2", errors);
             Assert.Equal(uuid, StoredUuid(data));
             Assert.True(server.Logged("uuid=" + uuid));
