@@ -169,14 +169,18 @@ public class HotUpdate : MonoSingleton<HotUpdate>
         UnityWebRequest request = UnityWebRequest.Get(updateUrl + "/" + "versionfile.txt");
         yield return request.Send();
 
-        // A network error is only logged; parsing still runs on whatever text came back.
-        if (request.isNetworkError)
+        // A failed request is not parsed: the player is told and goes on with the files there are.
+        if (request.isNetworkError || request.isHttpError)
         {
             Debug.LogError(request.error);
+            request.Dispose();
+            RunFailSubLogic();
+            yield break;
         }
 
         //将线上文件改为回车为，分割，读入到webfiles中
         string[] downloadStr = request.downloadHandler.text.Replace("\r\n", ",").Split(',');
+        request.Dispose();
         // Line 0 holds "ver:" followed by the remote folder name used in the download URLs and as
         // the saved version.
         downloadDirectory = downloadStr[0].Substring(4);
@@ -295,13 +299,11 @@ public class HotUpdate : MonoSingleton<HotUpdate>
         {
             if (!IsPlainFileName(deleteFile))
                 continue;
-            // The extension is taken as the part after the first dot, so "a.b.json" is read as
-            // having the extension "b".
-            string[] fileNameStr = deleteFile.Split('.');
+            string extension = Path.GetExtension(deleteFile);
             //如果是json文件，从json目录中删除
-            if(fileNameStr[1].Equals("json"))
+            if(extension.Equals(".json"))
                 File.Delete(Packager.hotDownloadPath+"/json/"+ deleteFile);
-            if (fileNameStr[1].Equals("unity3d")||fileNameStr[1].Equals("manifest"))
+            if (extension.Equals(".unity3d")||extension.Equals(".manifest"))
                 File.Delete(Packager.hotDownloadPath + "/prefab/" + deleteFile);
             Debug.LogWarning("删除" + deleteFile);
         }
@@ -321,19 +323,22 @@ public class HotUpdate : MonoSingleton<HotUpdate>
 
         foreach (var updateFile in needUpdateFiles)
         {
-            string[] fileNameStr = updateFile.Split('.');
+            string extension = Path.GetExtension(updateFile);
             //如果是json文件，下载到json目录中
-            if (fileNameStr[1].Equals("json"))
+            if (extension.Equals(".json"))
                 Download(Packager.hotDownloadPath + "/" + "json" + "/" + updateFile, updateUrl + "/" +downloadDirectory +"/"+ "json" + "/" + updateFile );
-            if (fileNameStr[1].Equals("unity3d"))
+            if (extension.Equals(".unity3d"))
                 Download(Packager.hotDownloadPath + "/" + "prefab" + "/" + updateFile, updateUrl + "/" + downloadDirectory + "/" + "prefab" + "/" + updateFile);
 
-            if (fileNameStr[1].Equals("manifest"))
+            if (extension.Equals(".manifest"))
                 Download(Packager.hotDownloadPath + "/" + "prefab" + "/" + updateFile, updateUrl + "/" + downloadDirectory + "/" + "prefab" + "/" + updateFile);
         }
 
-        //开始下载协程队列中的任务
-        StartCoroutine(allDownLoadMission[0]);
+        //开始下载协程队列中的任务，没有任务时直接完成
+        if (allDownLoadMission.Count > 0)
+            StartCoroutine(allDownLoadMission[0]);
+        else
+            RunCompeleteSubLogic();
     }
 
     public void DownloadVersionFile()
@@ -389,9 +394,8 @@ public class HotUpdate : MonoSingleton<HotUpdate>
             }
             yield return new WaitForSeconds(0.02f);
         }
-        // Always true after the loop, so failed or timed-out responses are also written to disk,
-        // possibly as empty or error content.
-        if (webRequest.isDone)
+        // A failed or timed-out request writes nothing, and a failed file stops the update.
+        if (!webRequest.isNetworkError && !webRequest.isHttpError)
         {
             //开始接受一个流数据
             byte[] data = webRequest.downloadHandler.data;
@@ -433,7 +437,13 @@ public class HotUpdate : MonoSingleton<HotUpdate>
             }
 
         }
-        
+        else
+        {
+            Debug.LogError(webRequest.error);
+            if (needAdd)
+                RunFailSubLogic();
+        }
+        webRequest.Dispose();
     }
 
 
@@ -449,6 +459,13 @@ public class HotUpdate : MonoSingleton<HotUpdate>
         //写入本次游戏文件版本号
         Singleton<SaveGameTools>.Instance.SetPlayerData("LASTVERSION", "ver:" + downloadDirectory);
         Debug.Log("热更新资源加载完毕");
+    }
+
+    //检查或下载失败时提示，确定后以当前版本进行游戏
+    void RunFailSubLogic()
+    {
+        ViewHotUpdatePanel.instance.beSurePanel.SetActive(true);
+        ViewHotUpdatePanel.instance.OpenSurePanel("更新失败，点击确定以当前版本进行游戏", compeleteFun);
     }
 
     IEnumerator MoveGameResToAndroidDataPath()

@@ -115,9 +115,8 @@ public class WebRequestWraper : MonoBehaviour
             bool res = false;
             string msg = null;
 
-            // Only network-level failures count as failure; an HTTP error status still reports
-            // success with the response body.
-            if (!www.isNetworkError)
+            // A network failure or an HTTP error status counts as failure, with the error text.
+            if (!www.isNetworkError && !www.isHttpError)
             {
                 res = true;
                 msg = www.downloadHandler.text;
@@ -145,7 +144,7 @@ public class WebRequestWraper : MonoBehaviour
             bool res = false;
             string msg = null;
 
-            if (!www.isNetworkError)
+            if (!www.isNetworkError && !www.isHttpError)
             {
                 res = true;
                 msg = www.downloadHandler.text;

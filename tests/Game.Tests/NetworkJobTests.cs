@@ -86,6 +86,27 @@ public class HotUpdateJobTests
     }
 
     [Fact]
+    public void AFailedCheckOrFileKeepsTheFilesThereAreAndStartsThem()
+    {
+        string root = ServerFolder("2.0", json =>
+            File.WriteAllText(Path.Combine(json, "tb_z_client_chapter.json"), File.ReadAllText(Path.Combine(json, "tb_z_client_chapter.json")).Replace("书房疑案", "书房新案")));
+        File.Delete(Path.Combine(root, "2.0", "json", "tb_z_client_chapter.json"));
+        string play = "look\nclick " + Panel + "beSurePanel/btnSure\nwait 3\nclick " + Title + "saveBtn\nlook\n";
+        using (ServerProcess server = new ServerProcess(root))
+        {
+            string data = GameProcess.NewFolder();
+            var (download, _) = GameProcess.PlayIn(data, "wait 3\nclick " + Panel + "beSurePanel/btnSure\n" + play, "--update", server.Url);
+            var (check, _) = GameProcess.PlayIn(data, "wait 3\n" + play, "--update", server.Url + "/nosuch");
+            foreach (string output in new[] { download, check })
+            {
+                Assert.Contains(Panel + "beSurePanel/Label \"更新失败，点击确定以当前版本进行游戏\"", output);
+                Assert.Contains(ChapterName + "\"书房疑案\"", output);
+            }
+            Assert.True(server.Logged("GET /2.0/json/tb_z_client_chapter.json 404"));
+        }
+    }
+
+    [Fact]
     public void AServerFileNameHoldingAPathIsIgnored()
     {
         string root = ServerFolder("1.0");
@@ -145,10 +166,16 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void AServerThatIsDownFailsTheLogin()
+    public void AServerThatIsDownOrAnswersAnErrorFailsTheLogin()
     {
         var (_, errors) = GameProcess.Play("send NetTest loginPostTest\n", "--server", "http://127.0.0.1:" + ServerProcess.FreePort());
         Assert.Contains("发送登录请求失败", errors);
+        using (ServerProcess server = new ServerProcess())
+        {
+            (_, errors) = GameProcess.Play("send NetTest loginPostTest\n", "--server", server.Url + "/nosuch");
+            Assert.Contains("发送登录请求失败", errors);
+            Assert.True(server.Logged("POST /nosuch/login loginType=1 404"));
+        }
     }
 
     [Fact]

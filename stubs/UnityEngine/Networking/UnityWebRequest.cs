@@ -39,6 +39,7 @@ namespace UnityEngine.Networking
 
         public int timeout { get; set; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
         public float downloadProgress { get { return isDone ? 1f : 0f; } }
@@ -76,6 +77,7 @@ namespace UnityEngine.Networking
                             response = client.PostAsync(url, content).GetAwaiter().GetResult();
                         }
                         downloadHandler.data = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                        isHttpError = (int)response.StatusCode >= 400;
                         if (!response.IsSuccessStatusCode) error = "HTTP/1.1 " + (int)response.StatusCode;
                     }
             }
