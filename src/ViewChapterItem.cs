@@ -53,9 +53,9 @@ public class ViewChapterItem : MonoBehaviour
     {
         this.chapterItem = chapterItem;
         var str = Singleton<SaveGameTools>.Instance.GetPlayerStringData("ALREADYDEBLOCKINGCHAPTER", "1");
-        // The unlock record is one string searched for the id text, so id 1 also matches a stored
-        // "10"; the default "1" leaves chapter 1 unlocked.
-        if (str.IndexOf(chapterItem.id.ToString()) < 0)
+        // The unlock record is the unlocked ids joined by ","; the default "1" leaves chapter 1
+        // unlocked.
+        if (Array.IndexOf(str.Split(','), chapterItem.id.ToString()) < 0)
         {
             chapterIndex.text = "第" + ChineseWord.GetChineseWordByNum(chapterItem.index) + "章";
             chapterIndexEng.text = "Chapter " + chapterItem.id;

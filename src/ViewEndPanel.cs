@@ -126,7 +126,8 @@ public class ViewEndPanel : UIItem
         // only after the rolling text finishes, so the player cannot skip the reveal.
         maskLabel.SetCompleteFun(() =>
         {
-            //绑定点击
+            //绑定点击，打开上次淡出时关闭的碰撞
+            mask.GetComponent<BoxCollider>().enabled = true;
             Singleton<ToolsManager>.Instance.SetClick(mask.gameObject,()=>
             {
                 //开始淡出
@@ -171,12 +172,12 @@ public class ViewEndPanel : UIItem
                                     //直接添加以便打开主页面后可以解锁下一关
                                     string haveChapterString = Singleton<SaveGameTools>.Instance.GetPlayerStringData("ALREADYDEBLOCKINGCHAPTER", "1");
                                     // Unlocked chapters are kept as one string of chapter ids
-                                    // joined with no separator, starting from "1". The id is added
-                                    // only when its digits do not already appear in that string.
-                                    if (haveChapterString.IndexOf(nextId.ToString()) < 0)
+                                    // joined by ",", starting from "1". The id is added only when
+                                    // it is not in that list yet.
+                                    if (Array.IndexOf(haveChapterString.Split(','), nextId.ToString()) < 0)
                                     {
                                         //首次进入解锁章节
-                                        haveChapterString += nextId.ToString();
+                                        haveChapterString += "," + nextId.ToString();
                                         //存储解锁的章节
                                         Singleton<SaveGameTools>.Instance.SetPlayerData("ALREADYDEBLOCKINGCHAPTER", haveChapterString);
                                     }

@@ -251,11 +251,10 @@ public class ViewEvidencePanel : UIItem {
 		scrollBar.value = 0;
 	}
 	/// <summary>
-	/// With an empty tab it shows a notice and returns before any state but curSelectType and the
-	/// scrollbar changes, so the previous tab's cells stay on screen.
+	/// With an empty tab it shows a notice and returns before any state but the scrollbar changes,
+	/// so the previous tab and its cells stay on screen.
 	/// </summary>
 	public void SelectTagPanel(ItemTagType tagType) {
-		curSelectType = tagType;
 		scrollBar.value = 0;
 		if (tagType == ItemTagType.Evidence) {
 			if (GameLogic.Instance.curGameDataItem.GetAllShowEvidence ().Count == 0) {
@@ -302,6 +301,7 @@ public class ViewEvidencePanel : UIItem {
 			sceneTexture.gameObject.SetActive (false);
 			sceneObjectBuffer.RemoveAll ();
 		}
+		curSelectType = tagType;
 		// The bag buffer is always emptied before the rebuild, so InitLeftData creates every cell
 		// afresh.
 		bagItemObjectBuffer.RemoveAll ();
@@ -557,10 +557,11 @@ public class ViewEvidencePanel : UIItem {
 		return NGUITools.AddChild (itemRoot.gameObject, sceneBtnItem);
 	}
 	/// <summary>
-	/// The running coroutine is kept so a close can stop it before it touches cells of a hidden
-	/// panel.
+	/// The running coroutine is kept so a close or the next tab can stop it before it touches cells
+	/// of a hidden panel or of another tab.
 	/// </summary>
 	public void StartInitFun() {
+		StopInitFun ();
 		curInitDataFun = InitLeftData ();
 		StartCoroutine (curInitDataFun);
 	}
@@ -572,10 +573,12 @@ public class ViewEvidencePanel : UIItem {
 	}
 
 	/// <summary>
-	/// Presents the selected evidence only when the power system accepts the chapter's cost; on
-	/// refusal the panel stays open and nothing changes.
+	/// Presents the selected evidence only from the evidence tab and when the power system accepts
+	/// the chapter's cost; otherwise the panel stays open and nothing changes.
 	/// </summary>
 	public void ShowEvidenceLogic() {
+		if (curSelectType != ItemTagType.Evidence)
+			return;
 		int cost = GameLogic.Instance.GetCurChapterItem().produceNeedPower;
 		bool canCreate = PowerSystem.Instance.ReducePower (cost, 3);
 		if (canCreate) {

@@ -131,16 +131,18 @@ public class ExplorationJobTests
     [Fact]
     public void PresentingPaysAndJumpsToTheMatchingOrTheLastEntrysLine()
     {
+        // A role is not presented: the detective's id is the knife's.
         var (output, _) = GameProcess.Play(ToTestimony + Present + "look\n" + PresentLetter + "look\n" + Bg + "wait 1\n" + Present +
-            "click " + Clues + "tag/tagRole\nclick " + Clues + "rightPanel/itemRoot/2\nclick " + Clues + "leftPanel/btnShowEvidence\nwait 1\nlook\n" +
-            Bg + "wait 1\n" + Present + PresentKnife + "look\n" + Bg + "look\n" + PresentLetter + "look\n");
+            "click " + Clues + "tag/tagRole\nclick " + Clues + "rightPanel/itemRoot/1\nclick " + Clues + "leftPanel/btnShowEvidence\nwait 1\nlook\n" +
+            "click " + Clues + "tag/tagevidenceItem\n" + PresentKnife + "look\n" + Bg + "look\n" + PresentLetter + "look\n");
         string[] looks = output.Split("UI Root/MainUI/Bg ");
         Assert.Contains(Clues + "leftPanel/btnShowEvidence/Label \"出示\"", looks[1]);
         Assert.Contains(Talk + "Label \"这和案子有什么关系？\"", looks[2]);
         Assert.Contains(Energy + "\"95/100\"", looks[2]);
-        Assert.Contains(Talk + "Label \"这和案子有什么关系？\"", looks[3]);
-        Assert.Contains(Energy + "\"90/100\"", looks[3]);
+        Assert.Contains(Clues + "leftPanel/roleData/roleName \"侦探\"", looks[3]);
+        Assert.Contains(Energy + "\"95/100\"", looks[3]);
         Assert.Contains(Talk + "Label \"一把刀能说明什么？拿出真正的证据来！\"", looks[4]);
+        Assert.Contains(Energy + "\"90/100\"", looks[4]);
         Assert.DoesNotContain("btnAuto", looks[4]);
         Assert.Contains(Clues + "leftPanel/btnShowEvidence [click]", looks[5]);
         Assert.Contains(Talk + "Label \"……是我干的。\"", looks[6]);
@@ -152,11 +154,17 @@ public class ExplorationJobTests
         // Chapter 2 starts with no clue, role or scene to show.
         string data = GameProcess.NewFolder();
         Directory.CreateDirectory(data);
-        File.WriteAllText(Path.Combine(data, "playerprefs.dat"), "{\"ALREADYDEBLOCKINGCHAPTER\":\"12\"}");
+        File.WriteAllText(Path.Combine(data, "playerprefs.dat"), "{\"ALREADYDEBLOCKINGCHAPTER\":\"1,2\"}");
         var (output, _) = GameProcess.PlayIn(data, "wait 3\nclick UI Root/ViewMainPanel/Bg/rightPanel/saveBtn\nclick UI Root/ViewChapterPanel/Bg/rightRoot/chapterItem(Clone)[2]\nclick UI Root/ViewChapterPanel/Bg/rightRoot/chapterItem(Clone)[2]\n" +
             "click UI Root/ViewBeSurePanel/Bg/sureBtn\nwait 4\nclick UI Root/MainUI/normalBtn/evidenceBtn\nlook\n");
         Assert.Contains("UI Root/ViewBeSurePanel/Bg/content \"没有任何线索\"", output);
         Assert.DoesNotContain("ViewEvidencePanel", output);
+
+        // An empty tab leaves the shown tab as it was, and the arrow keys go on through its roles.
+        (output, _) = GameProcess.Play(GameProcess.StartChapter1 + "click UI Root/MainUI/normalBtn/evidenceBtn\nclick " + Clues + "tag/tagevidenceItem\n" +
+            "click UI Root/ViewBeSurePanel/CloseMask\nkey RightArrow\nlook\n");
+        Assert.Contains(Clues + "tag/tagRole sprite:roleTag_1", output);
+        Assert.Contains(Clues + "leftPanel/desc \"事务所的侦探。\"", output);
 
         // The arrow keys stop at the last clue and the last role, not at the blank cells after them.
         (output, string errors) = GameProcess.Play(GameProcess.ToExploration + FindKnife + "click UI Root/MainUI/normalBtn/evidenceBtn\nlook\nkey RightArrow\nkey DownArrow\nlook\n" +
@@ -178,11 +186,15 @@ public class ExplorationJobTests
     [Fact]
     public void TheEndingGradesUnlocksTheNextChapterAndOffersTheWaysOn()
     {
+        // A kept chapter 12 neither unlocks chapter 2 nor keeps it from being unlocked.
         string data = GameProcess.NewFolder();
-        var (output, _) = GameProcess.PlayIn(data, ToEnd + "look\nclick UI Root/ViewEndPanel/mask\nwait 3\nclick UI Root/ViewEndPanel/btnRead\nlook\n" +
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "playerprefs.dat"), "{\"ALREADYDEBLOCKINGCHAPTER\":\"1,12\"}");
+        var (output, _) = GameProcess.PlayIn(data, ToEnd.Replace("saveBtn\n", "saveBtn\nlook\n") + "look\nclick UI Root/ViewEndPanel/mask\nwait 3\nclick UI Root/ViewEndPanel/btnRead\nlook\n" +
             "click UI Root/ViewReadAndSavePanel/Bg/btnBack\nclick UI Root/ViewEndPanel/btnBack\nlook\nclick UI Root/ViewBeSurePanel/Bg/cancelBtn\n" +
             "click UI Root/ViewEndPanel/btnToNextChapter\nwait 4\nlook\n");
         string[] looks = output.Split("UI Root/MainUI/Bg ");
+        Assert.Contains("UI Root/ViewChapterPanel/Bg/rightRoot/chapterItem(Clone)[2]/chapterName \"？？？\"", looks[0]);
         string end = looks[1];
         Assert.Contains("UI Root/ViewEndPanel/Bg/title \"[b]【真相大白】\"", end);
         Assert.Contains("UI Root/ViewEndPanel/Bg/gradeTexture texture:Texture/_S", end);
@@ -197,5 +209,6 @@ public class ExplorationJobTests
 
         (output, _) = GameProcess.PlayIn(data, "wait 3\nclick UI Root/ViewMainPanel/Bg/rightPanel/saveBtn\nlook\n");
         Assert.Contains("UI Root/ViewChapterPanel/Bg/rightRoot/chapterItem(Clone)[2]/chapterName \"新的委托\"", output);
+        Assert.Contains("\"1,12,2\"", File.ReadAllText(Path.Combine(data, "playerprefs.dat")));
     }
 }
