@@ -356,7 +356,8 @@ public class GameLogic : Singleton<GameLogic>
 		{
 			return true;
 		}
-		if (Singleton<RoleDataSystem>.Instance.GetDataById(roleId).roleType == 0)
+		RoleItem roleItem = Singleton<RoleDataSystem>.Instance.GetDataById(roleId);
+		if (roleItem == null || roleItem.roleType == 0)
 		{
 			return true;
 		}

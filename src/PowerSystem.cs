@@ -104,19 +104,18 @@ public class PowerSystem : Singleton<PowerSystem>
         {
             //动态减少curPower
             int changedPower = curPower - value;
+            int lastPower = curPower;
 
             isDynamic = true;
-            // The tween getter reads curPower but the setter only updates the UI; curPower keeps
-            // its old value until OnComplete, so a second reduce within 1.5 s checks against the
-            // old total.
-            DOTween.To(() => curPower, v =>
+            // The cost is taken at once, so a second reduce within 1.5 s checks against what is
+            // left; the tween only runs the UI down from the old value.
+            curPower = changedPower;
+            DOTween.To(() => lastPower, v =>
             {
                 changeLabel.text = v + "/"+ totalPower;
                 changeSlider.fillAmount = v / float.Parse(totalPower.ToString());
             }, changedPower, 1.5f).OnComplete(() => {
-                // The cost is taken from the value at the end, so an AddPower made during the
-                // tween is kept.
-                curPower -= value;
+                // An AddPower made during the tween is kept in curPower and shown here.
                 RefreshSlider();
                 isDynamic = false;
 
@@ -163,7 +162,7 @@ public class PowerSystem : Singleton<PowerSystem>
                 return "秒";
             return secondNeed + "秒";
         }
-        else if (secondNeed < 2400)
+        else if (secondNeed < 3600)
         {
             if (secondNeed % 60 > 0)
                 return (int)(secondNeed / 60) + "分" + secondNeed % 60 + "秒";
@@ -175,10 +174,10 @@ public class PowerSystem : Singleton<PowerSystem>
         }
         else
         {
-            // From 2400 up the value is divided by 2400 and rounded, so 2400 through 5999 all show
-            // only the unit.
-            if (Mathf.Round(secondNeed / 2400f) > 1f)
-                return Mathf.Round(secondNeed / 2400f) + "小时";
+            // From an hour up the value is divided by 3600 and rounded, so 3600 through 5399 all
+            // show only the unit.
+            if (Mathf.Round(secondNeed / 3600f) > 1f)
+                return Mathf.Round(secondNeed / 3600f) + "小时";
             return "小时";
         }
     }

@@ -144,7 +144,7 @@ public class ViewBeSurePanel : UIItem
     /// <param name="sureFun"></param>
     public void ShowPanel(string title, string text, Action sureFun)
     {
-        // The two shorter overloads still show both buttons.
+        // This overload still shows both buttons.
         ShowPanel(title, text, sureFun, null);
     }
 
@@ -156,6 +156,7 @@ public class ViewBeSurePanel : UIItem
     public void ShowPanel(string title, string text)
     {
         ShowPanel(title, text, null, null);
+        HideButton();
     }
 
     public void SetSureFun(Action action)

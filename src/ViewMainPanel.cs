@@ -136,6 +136,8 @@ public class ViewMainPanel : MonoBehaviour
         {
             index = 0;
         }
+        // Each cycle shows the round texture of its index.
+        mainTexture.mainTexture = LoadResources.Load<Texture>(roundTextureItems[index].texturePath);
 
         float alpha = 0;
         Color color = mainTexture.color;

@@ -129,6 +129,7 @@ public class ViewMoveScenePanel : UIItem
         foreach (var item in objectBuffer.curItemList)
         {
             item.GetComponent<UISprite>().spriteName = "moveSceneBtn_0";
+            item.transform.DOKill();
             item.transform.localScale = Vector3.one;
         }
         // Relies on curItemList indexes matching sceneItems, as set by InitSceneData.

@@ -129,6 +129,7 @@ public class ViewSelectRolePanel : UIItem
         foreach (var item in objectBuffer.curItemList)
         {
             item.GetComponent<UISprite>().spriteName = "moveSceneBtn_0";
+            item.transform.DOKill();
             item.transform.localScale = Vector3.one;
         }
         // roleItems and curItemList share indexes, as set by InitRoleData.

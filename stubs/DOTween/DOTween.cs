@@ -81,6 +81,11 @@ namespace DG.Tweening
             }
         }
 
+        internal static int Kill(UnityEngine.Object target)
+        {
+            return running.RemoveAll(tween => (object)tween.target == target);
+        }
+
         internal static float Lerp(float a, float b, float t) { return a + (b - a) * t; }
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return new Vector3(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t), Lerp(a.z, b.z, t)); }
 
@@ -116,6 +121,12 @@ namespace DG.Tweening
                     Vector3 v = DOTween.Lerp(a, end(a), k);
                     return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
                 }, t);
+        }
+
+        /// <summary>Stops the running tweens of this component; returns how many.</summary>
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
         }
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)

@@ -387,6 +387,9 @@ namespace UnityEngine
             if (type.IsPrimitive || type.IsEnum || type.IsValueType || value is string) return true;
             if (value is IList list && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
+                // A list of plain classes is not serialized: the clone keeps the list its own initializer made.
+                Type itemType = type.GetGenericArguments()[0];
+                if (!itemType.IsValueType && itemType != typeof(string) && !typeof(Object).IsAssignableFrom(itemType)) return false;
                 IList copy = (IList)Activator.CreateInstance(type);
                 foreach (object item in list)
                     if (TryCopyValue(item, map, out object c)) copy.Add(c);

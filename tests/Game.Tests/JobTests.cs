@@ -10,9 +10,10 @@ public class JobTests
     public void StartReachesTheTitleWithTheAdCalls()
     {
         var (output, errors) = GameProcess.Play("look\nwait 3\nlook\n");
-        string[] parts = output.Split(Title + "saveBtn [click]");
+        string[] parts = output.Split("UI Root/ViewMainPanel/Bg/mainBg ");
         Assert.Equal(2, parts.Length);
         Assert.DoesNotContain("ViewMainPanel", parts[0]);
+        Assert.Contains(Title + "saveBtn [click]", parts[1]);
         Assert.Contains(Title + "continue/Label \"继续游戏\"", output);
         Assert.Contains(Title + "contactus \"联系我们\"", output);
         Assert.DoesNotContain("moregamesbtn", output);

@@ -269,3 +269,21 @@ public class SettingTests
         Assert.Equal(0.7f, ViewMainUI.instance.talkBg.alpha, 3);
     }
 }
+
+[Collection("game")]
+public class PowerTests
+{
+    [Fact]
+    public void ASecondCostDuringTheRunDownIsCheckedAgainstWhatIsLeft()
+    {
+        PowerSystem power = Singleton<PowerSystem>.Instance;
+        power.curPower = 8;
+        Assert.True(power.ReducePower(5, 1));
+        Assert.False(power.ReducePower(5, 1));
+        Engine.Run(2);
+        Assert.Equal(3, power.curPower);
+        Assert.Equal("3/100", power.changeLabel.text);
+        ViewBeSurePanel.instance.CloseThis();
+        power.curPower = 100;
+    }
+}
