@@ -47,6 +47,7 @@ public class AudioManager : MonoSingleton<AudioManager>
                 clickSource.loop = false;
                 clickSource.playOnAwake = false;
                 clickSource.volume = effectSourceVolume;
+                clickSource.mute = Singleton<SaveGameTools>.Instance.GetPlayerIntData(SaveConstant.EFFECTSOURCEMUTE, 0) == 1;
                 clickSource.transform.parent = this.transform;
 
             }
@@ -77,7 +78,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 
     /// <summary>
     /// Reuses the first idle source; the pool only grows, and new sources start at the current
-    /// effect volume.
+    /// effect volume and the saved effect mute.
     /// </summary>
     private AudioSource GetEffectAudioSource()
     {
@@ -93,6 +94,7 @@ public class AudioManager : MonoSingleton<AudioManager>
         source.loop = false;
         source.playOnAwake = false;
         source.volume = effectSourceVolume;
+        source.mute = Singleton<SaveGameTools>.Instance.GetPlayerIntData(SaveConstant.EFFECTSOURCEMUTE, 0) == 1;
         source.transform.parent = this.transform;
         effectAudioSources.Add(source);
         return source;
@@ -189,8 +191,7 @@ public class AudioManager : MonoSingleton<AudioManager>
     }
 
     /// <summary>
-    /// Sources created after this call do not take the mute flag, because only existing sources are
-    /// set.
+    /// Sources created after this call take the saved flag when they are made.
     /// </summary>
     public void SetEffectAuidoAble(bool ismute)
     {

@@ -6,7 +6,7 @@ using System;
 /// Save data for one playthrough; the lists are treated as sets, so every add checks for duplicates
 /// first.
 /// </summary>
-[SerializeField]
+[Serializable]
 public class GameItemData
 {
 	public int chapterId = 1;

@@ -165,8 +165,7 @@ public class MaoData
         else if (maotype == MaoType.LEFT_FULL)
         {
 
-            // Full height. Both horizontal anchors are relative 1 here, so the width is measured
-            // from the right edge, not the left.
+            // Full height, with a box of the given width pinned to the left edge.
             widget.topAnchor.absolute = ScreenData.Instance().DIFF_TOP;
             widget.topAnchor.relative = 1;
 
@@ -174,9 +173,9 @@ public class MaoData
             widget.bottomAnchor.relative = 0;
 
             widget.leftAnchor.absolute = -ScreenData.Instance().DIFF_LEFT;
-            widget.leftAnchor.relative = 1;
+            widget.leftAnchor.relative = 0;
             widget.rightAnchor.absolute = width - ScreenData.Instance().DIFF_LEFT;
-            widget.rightAnchor.relative = 1;
+            widget.rightAnchor.relative = 0;
         }
         else if (maotype == MaoType.RIGHT_FULL)
         {

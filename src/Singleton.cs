@@ -15,8 +15,7 @@ public class Singleton<T> where T : new()
     private class SingletonCreator
     {
         /// <summary>
-        /// Built once when Get is first used; this object is separate from the one Instance
-        /// creates.
+        /// Never built now: Get returns the object Instance creates, so both give the same one.
         /// </summary>
         internal static readonly T instance = new T();
     }
@@ -44,7 +43,7 @@ public class Singleton<T> where T : new()
     /// </summary>
     public static T Get()
     {
-        return SingletonCreator.instance;
+        return Instance;
     }
 
 }

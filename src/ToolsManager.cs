@@ -53,14 +53,13 @@ public class ToolsManager : Singleton<ToolsManager>
             Vector3 v3 = go.transform.localScale;//原缩放值
 
             PlayShortEffectAudio("click");
-            // Both tweens start from the scale captured at click time. The first shrinks to 0.85
-            // over 0.1 s. The second jumps back to that captured scale and runs to scale 1 over
-            // 0.05 s.
+            // The first tween shrinks from the scale captured at click time to 0.85 over 0.1 s. The
+            // second grows from where the first ended to scale 1 over 0.05 s.
             DOTween.To(() => v3, scale => go.transform.localScale = scale, new Vector3(0.85f, 0.85f, 0.85f), 0.1f)
             .OnComplete(() =>
             {
 
-                DOTween.To(() => v3, scale => go.transform.localScale = scale, Vector3.one, 0.05f).OnComplete(() =>
+                DOTween.To(() => go.transform.localScale, scale => go.transform.localScale = scale, Vector3.one, 0.05f).OnComplete(() =>
                 {
                     callback();
                 });

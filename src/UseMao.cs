@@ -260,7 +260,7 @@ public class UseMao : MonoBehaviour
                 Vector3 temp = default(Vector3);
                 // Bottom placement adds DIFF_TOP inside the negation, so the margin pushes the
                 // widget further down, mirroring the top cases.
-                temp.y = -((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) + ScreenData.Instance().DIFF_TOP);
+                temp.y = -((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) - diffY + ScreenData.Instance().DIFF_TOP);
                 temp.x = -((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
@@ -269,8 +269,8 @@ public class UseMao : MonoBehaviour
             {
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
-                // diffY is subtracted inside the negation here, so a positive diffY moves the
-                // widget down, not up. BOTTOM_LEFT ignores diffY altogether.
+                // diffY is subtracted inside the negation here, as in BOTTOM_LEFT, so a positive
+                // diffY moves the widget up from the bottom edge.
                 temp.y = -((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) - diffY + ScreenData.Instance().DIFF_TOP);
                 temp.x = ((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;

@@ -61,7 +61,7 @@ namespace UnityEngine
         NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork
     }
 
-    [AttributeUsage(AttributeTargets.All)]
+    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
     public static class Mathf

@@ -32,7 +32,7 @@ public class ComponentTests
                 foreach (var (type, x, y, w, h) in new[]
                 {
                     (MaoType.FULL_SCREEN, 5, 7, 1920, 1080), (MaoType.TOP_LEFT, -850, 470, 200, 100), (MaoType.TOP_RIGHT, 850, 470, 200, 100),
-                    (MaoType.BOTTOM_LEFT, -850, -490, 200, 100), (MaoType.BOTTOM_RIGHT, 850, -470, 200, 100), (MaoType.TOP_FULL, 0, 490, 1920, 100),
+                    (MaoType.BOTTOM_LEFT, -850, -470, 200, 100), (MaoType.BOTTOM_RIGHT, 850, -470, 200, 100), (MaoType.TOP_FULL, 0, 490, 1920, 100),
                     (MaoType.BOTTOM_FULL, 0, -490, 1920, 100), (MaoType.LEFT, -850, 7, 200, 100), (MaoType.RIGHT, 850, 7, 200, 100),
                     (MaoType.LEFT_FULL, -850, 7, 200, 1080), (MaoType.RIGHT_FULL, 850, 7, 200, 1080), (MaoType.COLLIDER_FULL, 5, 7, 1940, 1100),
                     (MaoType.TOP, 5, 490, 200, 100), (MaoType.BOTTOM, 5, -490, 200, 100), (MaoType.FIT, 5, 7, 1875, 1080),
@@ -56,6 +56,10 @@ public class ComponentTests
                 new MaoData { maotype = MaoType.TOP_LEFT }.SetWidget(anchored, 200, 100, 0, 20);
                 Assert.Equal((margins.Item2 - 20, margins.Item2 - 120, -margins.Item1, 200 - margins.Item1),
                     (anchored.topAnchor.absolute, anchored.bottomAnchor.absolute, anchored.leftAnchor.absolute, anchored.rightAnchor.absolute));
+                // The left column hangs off the left edge.
+                new MaoData { maotype = MaoType.LEFT_FULL }.SetWidget(anchored, 200, 100, 0, 0);
+                Assert.Equal((0f, -margins.Item1, 0f, 200 - margins.Item1),
+                    (anchored.leftAnchor.relative, anchored.leftAnchor.absolute, anchored.rightAnchor.relative, anchored.rightAnchor.absolute));
                 UnityEngine.Object.Destroy(anchored.gameObject);
             }
             finally
@@ -170,6 +174,9 @@ public class ComponentTests
         audio.SetEffectAuidoAble(true);
         Assert.True(audio.mainSource.mute);
         Assert.All(audio.effectAudioSources, s => Assert.True(s.mute));
+        // A source made while effects are muted starts muted.
+        audio.PlayEffectAudio("door", false);
+        Assert.True(audio.effectAudioSources[audio.effectAudioSources.Count - 1].mute);
         Assert.Equal((1, 1), (Singleton<SaveGameTools>.Instance.GetPlayerIntData(SaveConstant.MAINSOURCEMUTE, 0),
             Singleton<SaveGameTools>.Instance.GetPlayerIntData(SaveConstant.EFFECTSOURCEMUTE, 0)));
         audio.SetMainAuidoAble(false);
