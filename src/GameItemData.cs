@@ -55,19 +55,18 @@ public class GameItemData
     public void SetChapter(int chapterId)
 	{
 		this.chapterId = chapterId;
-		ChapterItem chapterDataById = Singleton<ChapterSystem>.Instance.GetChapterDataById(chapterId);
+		ChapterItem chapterItem = Singleton<ChapterSystem>.Instance.GetChapterDataById(chapterId);
 		stageType = 0;
-		talkId = chapterDataById.startTalkId;
-		// Returns early when startRole is the string "-1".
-		if (!(chapterDataById.startRole != (-1).ToString()))
+		talkId = chapterItem.startTalkId;
+		if (chapterItem.startRole == "-1")
 		{
 			return;
 		}
-		foreach (string item in Singleton<ToolsManager>.Instance.GetStringSplit(chapterDataById.startRole, ","))
+		foreach (string roleId in Singleton<ToolsManager>.Instance.GetStringSplit(chapterItem.startRole, ","))
 		{
-			if (!alreadyShowRole.Contains(Convert.ToInt32(item)))
+			if (!alreadyShowRole.Contains(Convert.ToInt32(roleId)))
 			{
-				alreadyShowRole.Add(Convert.ToInt32(item));
+				alreadyShowRole.Add(Convert.ToInt32(roleId));
 			}
 		}
 	}
@@ -128,13 +127,13 @@ public class GameItemData
 	public List<int> GetAllShowEvidence()
 	{
 		List<int> list = new List<int>();
-		foreach (int item in haveEvidence)
+		foreach (int evidenceId in haveEvidence)
 		{
-			EvidenceItem dataById = Singleton<EvidenceDataSystem>.Instance.GetDataById(item);
+			EvidenceItem evidenceItem = Singleton<EvidenceDataSystem>.Instance.GetDataById(evidenceId);
 			// Only evidence of type 1 is listed for display.
-			if (dataById.type == 1)
+			if (evidenceItem.type == 1)
 			{
-				list.Add(dataById.id);
+				list.Add(evidenceItem.id);
 			}
 		}
 		return list;
@@ -148,10 +147,9 @@ public class GameItemData
 	public List<RoleItem> GetAllShowRoleItems()
 	{
 		List<RoleItem> list = new List<RoleItem>();
-		foreach (int item in alreadyShowRole)
+		foreach (int roleId in alreadyShowRole)
 		{
-			RoleItem dataById = Singleton<RoleDataSystem>.Instance.GetDataById(item);
-			list.Add(dataById);
+			list.Add(Singleton<RoleDataSystem>.Instance.GetDataById(roleId));
 		}
 		return list;
 	}
@@ -159,10 +157,9 @@ public class GameItemData
 	public List<SceneItem> GetAllShowScene()
 	{
 		List<SceneItem> list = new List<SceneItem>();
-		foreach (int item in alreadyOpenScene)
+		foreach (int sceneId in alreadyOpenScene)
 		{
-			SceneItem dataById = Singleton<SceneDataSystem>.Instance.GetDataById(item);
-			list.Add(dataById);
+			list.Add(Singleton<SceneDataSystem>.Instance.GetDataById(sceneId));
 		}
 		return list;
 	}

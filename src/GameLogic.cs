@@ -17,14 +17,14 @@ public class GameLogic : Singleton<GameLogic>
 		// dialogue is in exploration, the talk ends and discovery mode goes back to 1.
 		if (GetCurTalkItem().nextTalkId.Contains("#"))
 		{
-			string[] array = GetCurTalkItem().nextTalkId.Split('#');
-			if (Singleton<ConditionDataSystem>.Instance.GetDataById(Convert.ToInt32(array[0])).IsMeetCondition())
+			string[] nextTalk = GetCurTalkItem().nextTalkId.Split('#');
+			if (Singleton<ConditionDataSystem>.Instance.GetDataById(Convert.ToInt32(nextTalk[0])).IsMeetCondition())
 			{
-				SetTalkId(Convert.ToInt32(array[1]));
+				SetTalkId(Convert.ToInt32(nextTalk[1]));
 			}
 			else if (curGameDataItem.stageType == 0)
 			{
-				SetTalkId(Convert.ToInt32(array[2]));
+				SetTalkId(Convert.ToInt32(nextTalk[2]));
 			}
 			else if (curGameDataItem.discoveryType == 4)
 			{
@@ -32,7 +32,7 @@ public class GameLogic : Singleton<GameLogic>
 			}
 			else
 			{
-				SetTalkId(Convert.ToInt32(array[2]));
+				SetTalkId(Convert.ToInt32(nextTalk[2]));
 			}
 		}
 		else if (GetCurTalkItem().nextTalkId == "-1")
@@ -72,7 +72,7 @@ public class GameLogic : Singleton<GameLogic>
 	/// </summary>
 	public void CheckStage()
 	{
-		if (GetCurTalkItem().stageType == curGameDataItem.stageType.ToString() || GetCurTalkItem().stageType == (-1).ToString())
+		if (GetCurTalkItem().stageType == curGameDataItem.stageType.ToString() || GetCurTalkItem().stageType == "-1")
 		{
 			return;
 		}
@@ -80,24 +80,22 @@ public class GameLogic : Singleton<GameLogic>
 		{
 			string[] stringSplit = Singleton<ToolsManager>.Instance.GetStringSplit(GetCurTalkItem().stageType, ":");
 			curGameDataItem.stageType = 1;
-			string[] array = stringSplit[1].Split('#');
+			string[] sceneIds = stringSplit[1].Split('#');
 			curGameDataItem.discoverySceneIds.Clear();
-			string[] array2 = array;
-			foreach (string text in array2)
+			foreach (string sceneId in sceneIds)
 			{
-				curGameDataItem.discoverySceneIds.Add(int.Parse(text));
+				curGameDataItem.discoverySceneIds.Add(int.Parse(sceneId));
 			}
 			// Exploration starts in the first listed scene, so the list must not be empty.
 			curGameDataItem.curDiscoverySceneId = curGameDataItem.discoverySceneIds[0];
 			curGameDataItem.discoveryType = 0;
 			ViewMainUI.instance.PlayEffect();
 			PutOpenScene(curGameDataItem.curDiscoverySceneId);
-			string[] array3 = stringSplit[2].Split('#');
+			string[] evidenceIds = stringSplit[2].Split('#');
 			curGameDataItem.remindEvidence.Clear();
-			string[] array4 = array3;
-			foreach (string text2 in array4)
+			foreach (string evidenceId in evidenceIds)
 			{
-				curGameDataItem.remindEvidence.Add(int.Parse(text2));
+				curGameDataItem.remindEvidence.Add(int.Parse(evidenceId));
 			}
 		}
 		else if (GetCurTalkItem().stageType == "2")
@@ -149,10 +147,10 @@ public class GameLogic : Singleton<GameLogic>
 
 	public void FindEvidence(int evidenceId)
 	{
-		EvidenceItem dataById = Singleton<EvidenceDataSystem>.Instance.GetDataById(evidenceId);
-		if (dataById != null)
+		EvidenceItem evidenceItem = Singleton<EvidenceDataSystem>.Instance.GetDataById(evidenceId);
+		if (evidenceItem != null)
 		{
-			SetTalkId(dataById.talkId);
+			SetTalkId(evidenceItem.talkId);
 			curGameDataItem.discoveryType = 4;
 		}
 		else
@@ -164,14 +162,14 @@ public class GameLogic : Singleton<GameLogic>
 	public void MoveToScene(int sceneId)
 	{
 		PutOpenScene(sceneId);
-		SceneItem dataById = Singleton<SceneDataSystem>.Instance.GetDataById(sceneId);
+		SceneItem sceneItem = Singleton<SceneDataSystem>.Instance.GetDataById(sceneId);
 		curGameDataItem.curDiscoverySceneId = sceneId;
-		if (dataById.sceneTalkId == "-1")
+		if (sceneItem.sceneTalkId == "-1")
 		{
 			curGameDataItem.discoveryType = 0;
 			return;
 		}
-		string[] stringSplit = Singleton<ToolsManager>.Instance.GetStringSplit(dataById.sceneTalkId, ",");
+		string[] stringSplit = Singleton<ToolsManager>.Instance.GetStringSplit(sceneItem.sceneTalkId, ",");
 		if (Convert.ToInt32(stringSplit[1]) == 0)
 		{
 			if (curGameDataItem.alreadySceneTalkIds.Contains(Convert.ToInt32(stringSplit[0])))
@@ -206,19 +204,18 @@ public class GameLogic : Singleton<GameLogic>
 	/// </summary>
 	public void ProduceEvidenceId(int evidenceId)
 	{
-		string[] stringSplit = Singleton<ToolsManager>.Instance.GetStringSplit(GetCurTalkItem().produceTargetData, "|");
-		string[] array = stringSplit;
-		foreach (string text in array)
+		string[] entries = Singleton<ToolsManager>.Instance.GetStringSplit(GetCurTalkItem().produceTargetData, "|");
+		foreach (string entry in entries)
 		{
-			string[] stringSplit2 = Singleton<ToolsManager>.Instance.GetStringSplit(text, ",");
-			if (evidenceId.ToString() == stringSplit2[0])
+			string[] target = Singleton<ToolsManager>.Instance.GetStringSplit(entry, ",");
+			if (evidenceId.ToString() == target[0])
 			{
-				SetTalkId(Convert.ToInt32(stringSplit2[1]));
+				SetTalkId(Convert.ToInt32(target[1]));
 				return;
 			}
 		}
-		string[] stringSplit3 = Singleton<ToolsManager>.Instance.GetStringSplit(stringSplit[stringSplit.Length - 1], ",");
-		SetTalkId(Convert.ToInt32(stringSplit3[1]));
+		string[] lastTarget = Singleton<ToolsManager>.Instance.GetStringSplit(entries[entries.Length - 1], ",");
+		SetTalkId(Convert.ToInt32(lastTarget[1]));
 	}
 
 	public void SelectChoose(ChooseItem item)
@@ -259,8 +256,8 @@ public class GameLogic : Singleton<GameLogic>
 
 	public void CreateNewGame()
 	{
-		GameItemData gameDate = new GameItemData();
-		SetGameData(gameDate);
+		GameItemData gameData = new GameItemData();
+		SetGameData(gameData);
 	}
 
     /// <summary>
@@ -278,11 +275,11 @@ public class GameLogic : Singleton<GameLogic>
 		return curGameDataItem.GetChapter();
 	}
 
-    public void SetGameData(GameItemData gameDate)
+    public void SetGameData(GameItemData gameData)
     {
         reviewTalkIds.Clear();
         SetStartFileTime();
-        curGameDataItem = gameDate;
+        curGameDataItem = gameData;
 	}
 
     public void SetStartFileTime() {
@@ -294,8 +291,8 @@ public class GameLogic : Singleton<GameLogic>
     /// time is not counted again.
     /// </summary>
     public GameItemData GetGameDataRefreshTime() {
-        long now = TimeTools.GetCurFileTime() - startFileTime;
-        curGameDataItem.alreadyPlayTime += now;
+        long elapsed = TimeTools.GetCurFileTime() - startFileTime;
+        curGameDataItem.alreadyPlayTime += elapsed;
         startFileTime = TimeTools.GetCurFileTime();
         return curGameDataItem;
     }
@@ -310,12 +307,12 @@ public class GameLogic : Singleton<GameLogic>
 		{
 			return false;
 		}
-		RoleItem dataById = Singleton<RoleDataSystem>.Instance.GetDataById(roleId);
-		if (dataById == null)
+		RoleItem roleItem = Singleton<RoleDataSystem>.Instance.GetDataById(roleId);
+		if (roleItem == null)
 		{
 			return false;
 		}
-		if (dataById.roleDescTexture != (-1).ToString())
+		if (roleItem.roleDescTexture != "-1")
 		{
 			return true;
 		}
@@ -338,10 +335,10 @@ public class GameLogic : Singleton<GameLogic>
 
 	public string GetRoleName(int roleId)
 	{
-		RoleItem dataById = Singleton<RoleDataSystem>.Instance.GetDataById(roleId);
-		if (dataById != null)
+		RoleItem roleItem = Singleton<RoleDataSystem>.Instance.GetDataById(roleId);
+		if (roleItem != null)
 		{
-			return dataById.roleName;
+			return roleItem.roleName;
 		}
 		return "？？？";
 	}
@@ -375,10 +372,10 @@ public class GameLogic : Singleton<GameLogic>
 		if (!curGameDataItem.alreadyShowRole.Contains(roleId))
 		{
 			curGameDataItem.alreadyShowRole.Add(roleId);
-			RoleItem dataById = Singleton<RoleDataSystem>.Instance.GetDataById(roleId);
-			if (dataById != null)
+			RoleItem roleItem = Singleton<RoleDataSystem>.Instance.GetDataById(roleId);
+			if (roleItem != null)
 			{
-				curGameDataItem.roleFavorite.PutData(roleId, dataById.defaultfavorite);
+				curGameDataItem.roleFavorite.PutData(roleId, roleItem.defaultfavorite);
 			}
 		}
 	}
