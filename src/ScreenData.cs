@@ -182,7 +182,7 @@ public class ScreenData
     {
         width = Screen.width;
         height = Screen.height;
-        float defaultRatio = 1920f / 1080;//16:9
+        float defaultRatio = (float)DEFAULT_WIDTH / DEFAULT_HEIGHT;//16:9
         float curRatio = (float)width / height; //屏幕的比例
         float ratioDiffValue = 0.0f;
         if (width < DEFAULT_WIDTH)
@@ -290,12 +290,12 @@ public class ScreenData
     /// </summary>
     public static float GetCur2DUIScale()
     {
-        float defaultRatio = 1920f / 1080;
+        float defaultRatio = (float)DEFAULT_WIDTH / DEFAULT_HEIGHT;
         float curRatio = (float)Screen.width / Screen.height;
-        float srcaleBase = 2f / 1080;
+        float srcaleBase = 2f / DEFAULT_HEIGHT;
         if (defaultRatio > curRatio)
         {
-            float cacuValue = ((float)1920.0f / (float)Screen.width * (float)Screen.height);
+            float cacuValue = ((float)DEFAULT_WIDTH / Screen.width * Screen.height);
             float srcale2 = 2.0f / cacuValue / srcaleBase;
             return srcale2;
         }
@@ -311,12 +311,12 @@ public class ScreenData
     /// </summary>
     public static float GetCurUiRootScale()
     {
-        float defaultRatio = 1920f / 1080;
+        float defaultRatio = (float)DEFAULT_WIDTH / DEFAULT_HEIGHT;
         float curRatio = (float)Screen.width / Screen.height;
         float srcaleBase = 2f / 4320;
         if (defaultRatio > curRatio)
         {
-            float cacuValue = ((float)7680.0f / (float)Screen.width * (float)Screen.height);
+            float cacuValue = (7680f / Screen.width * Screen.height);
             float srcale2 = 2.0f / cacuValue / srcaleBase;
             return srcale2;
         }

@@ -111,7 +111,6 @@ public class UseMao : MonoBehaviour
             Debug.Log("当前是bg");
         }
         tempWidget = this.gameObject.GetComponent<UIWidget>();
-        bool isAnchorod = tempWidget.isAnchored;
         
         // A relative of 0.5 means an anchor on the parent's centre, which these formulas do not
         // handle; the warning is logged four times, and the measurement still runs.
@@ -230,8 +229,8 @@ public class UseMao : MonoBehaviour
                 // out by the DIFF margins and pulled back by diffX/diffY. For example, with screen
                 // height 1080, widget height 100, DIFF_TOP 0 and diffY 10, y is 540 - 50 - 10 =
                 // 480.
-                temp.y = ((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) + ScreenData.Instance().DIFF_TOP - diffY);
-                temp.x = ((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) + ScreenData.Instance().DIFF_LEFT - diffX);
+                temp.y = (ScreenData.Instance().height / 2 - getWidget().height / 2 + ScreenData.Instance().DIFF_TOP - diffY);
+                temp.x = (ScreenData.Instance().width / 2 - getWidget().width / 2 + ScreenData.Instance().DIFF_LEFT - diffX);
                 transform.localPosition = temp;
                 break;
             }
@@ -239,8 +238,8 @@ public class UseMao : MonoBehaviour
             {
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
-                temp.y = ((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) - diffY + ScreenData.Instance().DIFF_TOP);
-                temp.x = -((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
+                temp.y = (ScreenData.Instance().height / 2 - getWidget().height / 2 - diffY + ScreenData.Instance().DIFF_TOP);
+                temp.x = -(ScreenData.Instance().width / 2 - getWidget().width / 2 - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
             }
@@ -248,7 +247,7 @@ public class UseMao : MonoBehaviour
             {
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
-                temp.y = ((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) + ScreenData.Instance().DIFF_TOP);
+                temp.y = (ScreenData.Instance().height / 2 - getWidget().height / 2 + ScreenData.Instance().DIFF_TOP);
                 temp.x = 0;
                 getWidget().SetDimensions(ScreenData.Instance().width + ScreenData.Instance().DIFF_LEFT*2,getWidget().height);
                 transform.localPosition = temp;
@@ -260,8 +259,8 @@ public class UseMao : MonoBehaviour
                 Vector3 temp = default(Vector3);
                 // Bottom placement adds DIFF_TOP inside the negation, so the margin pushes the
                 // widget further down, mirroring the top cases.
-                temp.y = -((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) - diffY + ScreenData.Instance().DIFF_TOP);
-                temp.x = -((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
+                temp.y = -(ScreenData.Instance().height / 2 - getWidget().height / 2 - diffY + ScreenData.Instance().DIFF_TOP);
+                temp.x = -(ScreenData.Instance().width / 2 - getWidget().width / 2 - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
             }
@@ -271,8 +270,8 @@ public class UseMao : MonoBehaviour
                 Vector3 temp = default(Vector3);
                 // diffY is subtracted inside the negation here, as in BOTTOM_LEFT, so a positive
                 // diffY moves the widget up from the bottom edge.
-                temp.y = -((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) - diffY + ScreenData.Instance().DIFF_TOP);
-                temp.x = ((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
+                temp.y = -(ScreenData.Instance().height / 2 - getWidget().height / 2 - diffY + ScreenData.Instance().DIFF_TOP);
+                temp.x = (ScreenData.Instance().width / 2 - getWidget().width / 2 - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
             }
@@ -280,7 +279,7 @@ public class UseMao : MonoBehaviour
             {
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
-                temp.y = -((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) + ScreenData.Instance().DIFF_TOP);
+                temp.y = -(ScreenData.Instance().height / 2 - getWidget().height / 2 + ScreenData.Instance().DIFF_TOP);
                 temp.x = 0;
                 getWidget().SetDimensions(ScreenData.Instance().width + ScreenData.Instance().DIFF_LEFT*2,getWidget().height);
                 transform.localPosition = temp;
@@ -296,7 +295,7 @@ public class UseMao : MonoBehaviour
             {
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
-                temp.y = ((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) + ScreenData.Instance().DIFF_TOP);
+                temp.y = (ScreenData.Instance().height / 2 - getWidget().height / 2 + ScreenData.Instance().DIFF_TOP);
                 temp.x = transform.localPosition.x;
                 transform.localPosition = temp;
                 break;
@@ -305,7 +304,7 @@ public class UseMao : MonoBehaviour
             {
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
-                temp.y = -((int)(ScreenData.Instance().height / 2) - ((int)(getWidget().height / 2)) + ScreenData.Instance().DIFF_TOP);
+                temp.y = -(ScreenData.Instance().height / 2 - getWidget().height / 2 + ScreenData.Instance().DIFF_TOP);
                 temp.x = transform.localPosition.x;
                 transform.localPosition = temp;
                 break;
@@ -315,7 +314,7 @@ public class UseMao : MonoBehaviour
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
                 temp.y = transform.localPosition.y;
-                temp.x = -((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
+                temp.x = -(ScreenData.Instance().width / 2 - getWidget().width / 2 - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
             }
@@ -324,36 +323,36 @@ public class UseMao : MonoBehaviour
                 //使用锚点代码
                 Vector3 temp = default(Vector3);
                 temp.y = transform.localPosition.y;
-                temp.x = ((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
+                temp.x = (ScreenData.Instance().width / 2 - getWidget().width / 2 - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
             }
             case MaoType.FIT:
             {
-                float _originalRatio = (float)getWidget().width/(float)getWidget().height;
+                float _originalRatio = (float)getWidget().width/getWidget().height;
                 
                 //目标比例
                 float _targetRatio;
                 
-                if(((float)ScreenData.Instance().width/(float)ScreenData.Instance().height) >= _originalRatio)
+                if(((float)ScreenData.Instance().width/ScreenData.Instance().height) >= _originalRatio)
                 {
                     //按照高度剪裁背景
                     //计算出原本背景按照高度裁剪之后需要的高度，这个高度正是我们最后需要的背景大小。
                     //有了背景的高度后再根据2500/1440保证宽高比例不变计算出背景的宽度
-                    _targetRatio = (float)1080/ScreenData.Instance().height * ScreenData.Instance().width;
+                    _targetRatio = (float)ScreenData.DEFAULT_HEIGHT/ScreenData.Instance().height * ScreenData.Instance().width;
                     // The 2500 and 1440 keep the art's width-to-height ratio: a 2500-wide target
                     // gives 1440 high, and a 1250-wide target gives 720.
-                    int heightSprite = Mathf.FloorToInt(_targetRatio/(float)2500 * (float)1440);
+                    int heightSprite = Mathf.FloorToInt(_targetRatio/2500f * 1440f);
                     //设置背景的大小
-                    getWidget().SetDimensions((int)_targetRatio, (int)heightSprite);
+                    getWidget().SetDimensions((int)_targetRatio, heightSprite);
                 }
                 else
                 {
                     //按照宽度剪裁背景
-                    _targetRatio = (float)1920/ScreenData.Instance().width * ScreenData.Instance().height;
-                    int widthSprite = Mathf.FloorToInt(_targetRatio/(float)1440 * (float)2500);
+                    _targetRatio = (float)ScreenData.DEFAULT_WIDTH/ScreenData.Instance().width * ScreenData.Instance().height;
+                    int widthSprite = Mathf.FloorToInt(_targetRatio/1440f * 2500f);
 
-                    getWidget().SetDimensions((int)widthSprite, (int)_targetRatio);
+                    getWidget().SetDimensions(widthSprite, (int)_targetRatio);
                 }
                 break;
             }
@@ -363,7 +362,7 @@ public class UseMao : MonoBehaviour
                 getWidget().SetDimensions(getWidget().width, ScreenData.Instance().height + ScreenData.Instance().DIFF_TOP*2);
                 Vector3 temp = default(Vector3);
                 temp.y = transform.localPosition.y;
-                temp.x = ((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
+                temp.x = (ScreenData.Instance().width / 2 - getWidget().width / 2 - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
             }
@@ -374,7 +373,7 @@ public class UseMao : MonoBehaviour
                 
                 Vector3 temp = default(Vector3);
                 temp.y = transform.localPosition.y;
-                temp.x = -((int)(ScreenData.Instance().width / 2) - ((int)(getWidget().width / 2)) - diffX + ScreenData.Instance().DIFF_LEFT);
+                temp.x = -(ScreenData.Instance().width / 2 - getWidget().width / 2 - diffX + ScreenData.Instance().DIFF_LEFT);
                 transform.localPosition = temp;
                 break;
             }

@@ -20,11 +20,6 @@ public abstract class UIRect : MonoBehaviour
 
     public abstract float alpha { get; set; }
 
-    public bool isAnchored
-    {
-        get { return leftAnchor.target != null || rightAnchor.target != null || topAnchor.target != null || bottomAnchor.target != null; }
-    }
-
     /// <summary>The nearest UIRect among the ancestors.</summary>
     public UIRect parent
     {
