@@ -457,7 +457,7 @@ public class HotUpdate : MonoSingleton<HotUpdate>
             compeleteFun();
 
         //写入本次游戏文件版本号
-        Singleton<SaveGameTools>.Instance.SetPlayerData("LASTVERSION", "ver:" + downloadDirectory);
+        Singleton<SaveGameTools>.Instance.SetPlayerData(SaveConstant.LASTVERSION, "ver:" + downloadDirectory);
         Debug.Log("热更新资源加载完毕");
     }
 

@@ -30,7 +30,7 @@ public class TimeTools
     //保存当前的服务器时间
     public static void SaveCurServerTime()
     {
-         Singleton<SaveGameTools>.Instance.SetPlayerData("LASTSAVESERVERTIME",GetCurrentTimeMillis().ToString());
+         Singleton<SaveGameTools>.Instance.SetPlayerData(SaveConstant.LASTSAVESERVERTIME,GetCurrentTimeMillis().ToString());
     }
 
 

@@ -52,7 +52,7 @@ public class ViewChapterItem : MonoBehaviour
     public void SetRightData(ChapterItem chapterItem)
     {
         this.chapterItem = chapterItem;
-        var str = Singleton<SaveGameTools>.Instance.GetPlayerStringData("ALREADYDEBLOCKINGCHAPTER", "1");
+        var str = Singleton<SaveGameTools>.Instance.GetPlayerStringData(SaveConstant.ALREADYDEBLOCKINGCHAPTER, "1");
         // The unlock record is the unlocked ids joined by ","; the default "1" leaves chapter 1
         // unlocked.
         if (Array.IndexOf(str.Split(','), chapterItem.id.ToString()) < 0)

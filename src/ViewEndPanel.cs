@@ -170,7 +170,7 @@ public class ViewEndPanel : UIItem
                                 if (nextChapterItem.openType==1)
                                 {
                                     //直接添加以便打开主页面后可以解锁下一关
-                                    string haveChapterString = Singleton<SaveGameTools>.Instance.GetPlayerStringData("ALREADYDEBLOCKINGCHAPTER", "1");
+                                    string haveChapterString = Singleton<SaveGameTools>.Instance.GetPlayerStringData(SaveConstant.ALREADYDEBLOCKINGCHAPTER, "1");
                                     // Unlocked chapters are kept as one string of chapter ids
                                     // joined by ",", starting from "1". The id is added only when
                                     // it is not in that list yet.
@@ -179,7 +179,7 @@ public class ViewEndPanel : UIItem
                                         //首次进入解锁章节
                                         haveChapterString += "," + nextId.ToString();
                                         //存储解锁的章节
-                                        Singleton<SaveGameTools>.Instance.SetPlayerData("ALREADYDEBLOCKINGCHAPTER", haveChapterString);
+                                        Singleton<SaveGameTools>.Instance.SetPlayerData(SaveConstant.ALREADYDEBLOCKINGCHAPTER, haveChapterString);
                                     }
                                 }
                                 else

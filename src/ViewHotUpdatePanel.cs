@@ -32,7 +32,7 @@ public class ViewHotUpdatePanel : MonoBehaviour
         progressValue = transform.Find("sliderBg/value").GetComponent<UILabel>();
         verLabel = transform.Find("verLabel").GetComponent<UILabel>();
         // Shows the last saved version, with a default when nothing is saved.
-        verLabel.text = Singleton<SaveGameTools>.Instance.GetPlayerStringData("LASTVERSION", "ver:0.01");
+        verLabel.text = Singleton<SaveGameTools>.Instance.GetPlayerStringData(SaveConstant.LASTVERSION, "ver:0.01");
         MonoSingleton<HotUpdate>.Instance.SetDownloadCompleteFun(() => 
         {
             beSurePanel.SetActive(false);

@@ -156,7 +156,7 @@ public class ViewMainUI : MonoBehaviour
         Singleton<ToolsManager>.Instance.SetButton(evidenceBtn, OpenViewEvidencePanel);
 
         // The current energy is loaded from save, with 100 when the key is absent.
-        Singleton<PowerSystem>.Instance.curPower = Singleton<SaveGameTools>.Instance.GetPlayerIntData("POWERVALUE", 100);
+        Singleton<PowerSystem>.Instance.curPower = Singleton<SaveGameTools>.Instance.GetPlayerIntData(SaveConstant.POWERVALUE, 100);
         Singleton<PowerSystem>.Instance.changeLabel = transform.Find("powerSlider/powerSlider/Label").GetComponent<UILabel>();
         Singleton<PowerSystem>.Instance.changeSlider = transform.Find("powerSlider/powerSlider/slider").GetComponent<UISprite>();
         // Offline energy must be added before RefreshSlider so the bar shows the restored value on
@@ -959,7 +959,7 @@ public class ViewMainUI : MonoBehaviour
                     {
                         // The roll speed comes from a table keyed by the saved slider value, with
                         // 0.5 as the default key.
-                        float nowSelect = Singleton<SaveGameTools>.Instance.GetPlayerFloatData("ROLLPLAYSPEEDSLIDERVALUE", 0.5f);
+                        float nowSelect = Singleton<SaveGameTools>.Instance.GetPlayerFloatData(SaveConstant.ROLLPLAYSPEEDSLIDERVALUE, 0.5f);
 
                         talkLabel.RunRoll(curTalkItem.content, AllSpeedConst.mainRollTextSpeed[nowSelect]);
                     }
@@ -1908,7 +1908,7 @@ public class ViewMainUI : MonoBehaviour
         if (Singleton<PowerSystem>.Instance.NeedGrowing())
         {
             //通过序列化拿到最后一次的保存时间
-            string lastTime = Singleton<SaveGameTools>.Instance.GetPlayerStringData("LASTSAVESERVERTIME", "-99999");
+            string lastTime = Singleton<SaveGameTools>.Instance.GetPlayerStringData(SaveConstant.LASTSAVESERVERTIME, "-99999");
             //计算出时间差
             long deviceTimeOffset = (TimeTools.GetCurrentTimeMillis() - long.Parse(lastTime)) / 1000;
             //根据时间差计算需要恢复天数得到行动力

@@ -133,7 +133,7 @@ public class ViewSettingPanel : UIItem
     /// </summary>
     public void RollPlaySpeedChangeLogic()
     {
-        SaveGameTools.Instance.SetPlayerData("ROLLPLAYSPEEDSLIDERVALUE", playSpeedSlider.value);
+        SaveGameTools.Instance.SetPlayerData(SaveConstant.ROLLPLAYSPEEDSLIDERVALUE, playSpeedSlider.value);
     }
 
     /// <summary>
@@ -147,27 +147,27 @@ public class ViewSettingPanel : UIItem
             // opacity; for example 0.5 gives 0.85.
             ViewMainUI.instance.talkBg.alpha = 0.7f + talkBgAlphaSlider.value * 0.3f;
         }
-        SaveGameTools.Instance.SetPlayerData("TALKBGALPHA", talkBgAlphaSlider.value);
+        SaveGameTools.Instance.SetPlayerData(SaveConstant.TALKBGALPHA, talkBgAlphaSlider.value);
     }
 
     public override void ShowSubLogic()
     {
         //初始化成员变量的值
-        float mainAudioValue = SaveGameTools.Instance.GetPlayerFloatData("MAINSOURCEVOLUME", 0.5f);
+        float mainAudioValue = SaveGameTools.Instance.GetPlayerFloatData(SaveConstant.MAINSOURCEVOLUME, 0.5f);
         mainAudioSlider.value = mainAudioValue;
 
-        float effectAudioValue = SaveGameTools.Instance.GetPlayerFloatData("EFFECTSOURCEVOLUME", 0.5f);
+        float effectAudioValue = SaveGameTools.Instance.GetPlayerFloatData(SaveConstant.EFFECTSOURCEVOLUME, 0.5f);
         effectAudioSlider.value = effectAudioValue;
 
-        float rollPlayValue = SaveGameTools.Instance.GetPlayerFloatData("ROLLPLAYSPEEDSLIDERVALUE", 0.5f);
+        float rollPlayValue = SaveGameTools.Instance.GetPlayerFloatData(SaveConstant.ROLLPLAYSPEEDSLIDERVALUE, 0.5f);
         playSpeedSlider.value = rollPlayValue;
 
-        float talkBgAlphaValue = SaveGameTools.Instance.GetPlayerFloatData("TALKBGALPHA", 0.5f);
+        float talkBgAlphaValue = SaveGameTools.Instance.GetPlayerFloatData(SaveConstant.TALKBGALPHA, 0.5f);
         talkBgAlphaSlider.value = talkBgAlphaValue;
 
         // Resolution id 4 is the default when no choice has been stored; the id must exist in
         // ResolutionDataSystem or the name lookup fails.
-        int id = SaveGameTools.Instance.GetPlayerIntData("SCREENRESOLUTION", 4);
+        int id = SaveGameTools.Instance.GetPlayerIntData(SaveConstant.SCREENRESOLUTION, 4);
         ResolutionItem resolutionItem = ResolutionDataSystem.Instance.GetDataById(id);
         changeScreenLabel.text = resolutionItem.name;
     }
@@ -216,7 +216,7 @@ public class ViewSettingPanel : UIItem
                 // Applies the resolution immediately and stores its dictionary key, which
                 // ShowSubLogic later reads back as the id.
                 Screen.SetResolution(item.Value.width, item.Value.height, item.Value.GetIsFullScreen());
-                SaveGameTools.Instance.SetPlayerData("SCREENRESOLUTION", item.Key);
+                SaveGameTools.Instance.SetPlayerData(SaveConstant.SCREENRESOLUTION, item.Key);
                 SetSelectScreenPanel(false);
             });
 
