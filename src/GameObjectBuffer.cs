@@ -34,7 +34,7 @@ public class GameObjectBuffer<T> where T:Object
     /// <summary>
     /// 设置销毁方法
     /// </summary>
-    public void SetCleateFun(System.Action<T> fun)
+    public void SetClearFun(System.Action<T> fun)
     {
         // clearFun runs on every object returned to the pool, in both RemoveGoOfIndex and
         // RemoveAll.
@@ -146,11 +146,11 @@ public class GameObjectBuffer
 
     public GameObjectBuffer()
     {
-        // The default only hides the object. SetCleateFun replaces it entirely, so a replacement
+        // The default only hides the object. SetClearFun replaces it entirely, so a replacement
         // must hide the object itself if that is still wanted.
         gameObjectBuffer = new GameObjectBuffer<GameObject>();
         // 如果没用管理额外的方法，就只执行setActive
-        gameObjectBuffer.SetCleateFun((go)=>{go.SetActive(false);});
+        gameObjectBuffer.SetClearFun((go)=>{go.SetActive(false);});
     }
 
     /// <summary>
@@ -178,7 +178,7 @@ public class GameObjectBuffer
     /// <summary>
     /// 设置销毁方法
     /// </summary>
-    public void SetCleateFun(System.Action<GameObject> fun)
+    public void SetClearFun(System.Action<GameObject> fun)
     {
         gameObjectBuffer.clearFun = fun;
     }

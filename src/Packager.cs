@@ -126,11 +126,11 @@ public class Packager
         {
             if (Path.GetExtension(file).Equals(".unity3d"))
             {
-                string ocxNaem = Path.GetFileNameWithoutExtension(file);
+                string bundleName = Path.GetFileNameWithoutExtension(file);
                 AssetBundle assetBundle = AssetBundle.LoadFromFile(file);
                 if (assetBundle)
                 {
-                    LoadResources.AddAssetBundles(ocxNaem, assetBundle);
+                    LoadResources.AddAssetBundles(bundleName, assetBundle);
                 }
             }
         }
